@@ -34,7 +34,7 @@ public class NativeAdAdmobBanner : NativeAdBanner
         if (banner == null)
         {
             banner = AndroidAdMobController.Instance.CreateAdBanner(
-                NativeAds.me.bannerPosition == NativeAds.BannerPosition.TOP ? 
+                NativeAds.me.bannerPosition == NativeAdBannerPosition.TOP ? 
                     TextAnchor.UpperCenter : 
                     TextAnchor.LowerCenter,
                 GADBannerSize.SMART_BANNER);

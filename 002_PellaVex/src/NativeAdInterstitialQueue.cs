@@ -70,7 +70,7 @@ public class NativeAdInterstitialQueue {
 	/// </summary>
 	public void Sort (List<NativeAdProvider> providers) {
 		foreach (NativeAdInterstitial ad in ads) {
-			if (ad.provider == NativeAdProvider.Unspecified) {
+			if (ad.provider == NativeAdProvider.None) {
 				Debug.LogError ("NativeAdInterstitialQueue.Sort: provider required for interstitial " + ad.ToString());
 			}
 			ad.priority = NativeAds.maxPriority;

@@ -309,7 +309,7 @@ void Awake()
 
 		NativeAds.onReady = onReady;
 	
-		// Only the Amazon and Android_Play targets pick a built-in list here. Any other target
+		// Only the Amazon and GooglePlay targets pick a built-in list here. Any other target
 		// keeps whatever lists were assigned before.
 		if (NativeAPI.me.target == NativeAPITarget.Amazon)
 		{
@@ -319,7 +319,7 @@ void Awake()
 			bannerProviderPriority = amazonBannerProviderPriority;
 			interstitialProviderPriority = amazonInterstitialProviderPriority;
 		}
-		else if (NativeAPI.me.target == NativeAPITarget.Android_Play)
+		else if (NativeAPI.me.target == NativeAPITarget.GooglePlay)
 		{
 			bannerProviderPriority = playBannerProviderPriority;
 			interstitialProviderPriority = playInterstitialProviderPriority;
@@ -487,8 +487,8 @@ void Awake()
 			else
 			{
 				NativeAPI.LogView("NativeAds.DownloadAds: download ad configuration");
-				// The file name is the target name lowercased, e.g. Android_Play gives
-				// "android_play.xml" under urlAdsXML.
+				// The file name is the target name lowercased, e.g. GooglePlay gives
+				// "googleplay.xml" under urlAdsXML.
 				string adsXML = urlAdsXML + NativeAPI.me.target.ToString().ToLower() + ".xml";
 				
 				NativeAPI.LogDebug("NativeAds.DownloadAds: Downloading from " + adsXML);

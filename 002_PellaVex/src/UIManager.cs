@@ -373,8 +373,8 @@ public class UIManager : MonoBehaviour {
 		if (SolarManager.me.objSelected == null)
 			return;
 
-		// A non-natural selection, or a scene that is not ready, falls back to the sun.
-		if (body == null || body.mode != BodyMode.Natural || !SolarManager.isReady) {
+		// A selection outside planets mode, or a scene that is not ready, falls back to the sun.
+		if (body == null || body.mode != UIMode.Planets || !SolarManager.isReady) {
 			body = SolarManager.me.objSol;
 		}
 		me.menuTargets.AddButton (Language.Get(SolarManager.me.objSol.caption.ToLower ().Replace(" ", string.Empty)), SolarManager.me.objSol.icon, OnPlanetClicked, SolarManager.me.objSol.name);
@@ -530,10 +530,10 @@ public class UIManager : MonoBehaviour {
 
 		if (confirm) {
 			mnuMsg.Confirm(Language.Get ("share"), Language.Get ("sharerequest"), Language.Get ("sharenow"), () => {
-				NativeAPI.ShareApp("Share with your friends", source, msg, PellaVex.Settings.me.language);
+				NativeAPI.ShareApp("Share with your friends", msg, source, PellaVex.Settings.me.language);
 			}, Language.Get("later"), () => {}, false);
 		} else {
-			NativeAPI.ShareApp("Share with your friends", source, msg, PellaVex.Settings.me.language);
+			NativeAPI.ShareApp("Share with your friends", msg, source, PellaVex.Settings.me.language);
 		}
 	}
 

@@ -67,7 +67,7 @@ public class mnuAd : CustomWindow {
         else if (btnBuy.Equals(sender.gameObject))
         {
             // The Windows lite version opens a store page instead of the purchase flow.
-            if (NativeAPI.me.target == Target.windows && NativeAPI.me.versionType == NativeAPIVersionType.Lite) // desktop lite version
+            if (NativeAPI.me.target == NativeAPITarget.Windows && NativeAPI.me.versionType == NativeAPIVersionType.Lite) // desktop lite version
             {
                 NativeAPI.LogClick("Ad.SolarExplorerProHD", me.name);
                 Application.OpenURL("https://play.google.com/store/apps/details?id=solarexplorer.ralvevel.org");

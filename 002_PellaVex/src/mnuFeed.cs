@@ -99,7 +99,7 @@ public class mnuFeed : CustomWindow
     }
     else if (btnShare.Equals(sender.gameObject))
     {
-      UIManager.ShareApp(me.name);
+      UIManager.ShareApp(me.name, true);
     }
     else if (btnFAQ.Equals(sender.gameObject))
     {

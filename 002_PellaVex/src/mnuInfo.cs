@@ -90,7 +90,7 @@ public class mnuInfo : CustomWindow {
 	
 	public static void UpdateText() {
 		if (SolarManager.me.objSelected != null) {
-			if (UIManager.mode == UIMode.Body || UIManager.mode == UIMode.Misc) {
+			if (UIManager.mode == UIMode.Planets || UIManager.mode == UIMode.Misc) {
 				Body body = SolarManager.me.objSelected.GetComponent<Body>();
 				me.lblTitle.Text = Language.Get( body.name);
 				me.lblTitle.name = body.name;

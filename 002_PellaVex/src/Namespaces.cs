@@ -1,0 +1,5 @@
+namespace org.SolarExplorer.Commons {
+}
+
+namespace org.SolarExplorer.Native {
+}

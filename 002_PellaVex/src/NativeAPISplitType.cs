@@ -1,0 +1,6 @@
+/// <summary>
+/// How a build's binary is split for the store.
+/// </summary>
+public enum NativeAPISplitType {
+	None
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// The store or platform a build is made for.
+/// </summary>
+public enum NativeAPITarget {
+	GooglePlay,
+	Android,
+	Amazon,
+	iOS,
+	SlideMe,
+	GetJar,
+	Mobango,
+	Windows
+}

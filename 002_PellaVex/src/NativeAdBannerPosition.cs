@@ -1,0 +1,7 @@
+/// <summary>
+/// Screen edge a banner sits at.
+/// </summary>
+public enum NativeAdBannerPosition {
+	TOP,
+	BOTTOM
+}

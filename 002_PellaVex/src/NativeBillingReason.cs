@@ -1,0 +1,11 @@
+/// <summary>
+/// Why a purchase or consume failed.
+/// </summary>
+public enum NativeBillingReason {
+	Undefined,
+	Cancelled,
+	Error,
+	Failed,
+	InvalidProduct,
+	AlreadyPurchased
+}

@@ -1,0 +1,21 @@
+// Stand-in for ProFlare: a flare's lens position is its viewport position, which its batch updates each step.
+using UnityEngine;
+
+public class ProFlare : MonoBehaviour
+{
+	public float GlobalMaxDistance = 4000f;
+	public Vector3 LensPosition;
+}
+
+public class ProFlareBatch : MonoBehaviour
+{
+	public Camera GameCamera;
+
+	public void DoUpdate()
+	{
+		Camera cam = GameCamera != null ? GameCamera : Camera.main;
+		if (cam == null) return;
+		foreach (ProFlare flare in FindObjectsOfType<ProFlare>())
+			flare.LensPosition = cam.WorldToViewportPoint(flare.transform.position);
+	}
+}
