@@ -44,7 +44,7 @@ public class SolarManager : MonoBehaviour
 	
 	public static double simFrameSecs;
 	static double simTotalTime = 0;
-	static double _simMultiplier;
+	static double _simMultiplier = 1;
 	
 	public static float solScale = 10f;
 	public static float planetScale = 5f;

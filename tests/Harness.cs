@@ -1,0 +1,105 @@
+// Runs the host's own scenes and commands in the test process. Each start begins as a new run
+// of the program would: the engine reset, every static field of the game and the stand-ins back
+// to its first value, and a new folder behind persistentDataPath unless one is given.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Harness
+{
+	public static string dataPath;
+
+	public static void Start(string scene = "app", string path = null)
+	{
+		Engine.Reset();
+		if (first == null)
+		{
+			first = new List<(FieldInfo, object, object[])>();
+			foreach (Type t in typeof(UIManager).Assembly.GetTypes().Concat(typeof(dfControl).Assembly.GetTypes()))
+				if (t.Namespace != "UnityEngine" && !t.ContainsGenericParameters)
+				{
+					Keep(t);
+					if (t.BaseType != null && t.BaseType.IsGenericType && !t.BaseType.ContainsGenericParameters)
+						Keep(t.BaseType);
+				}
+		}
+		foreach ((FieldInfo f, object value, object[] items) in first)
+		{
+			if (!f.IsInitOnly)
+				f.SetValue(null, value);
+			if (items == null)
+				continue;
+			if (value is IList list)
+			{
+				list.Clear();
+				foreach (object item in items)
+					list.Add(item);
+			}
+			else if (value is IDictionary map)
+			{
+				map.Clear();
+				foreach (DictionaryEntry item in items)
+					map.Add(item.Key, item.Value);
+			}
+		}
+		dataPath = path ?? Directory.CreateTempSubdirectory("test").FullName;
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+		Program.scene = scene;
+		Scenes.Register();
+		Engine.LoadScene(scene);
+	}
+
+	// The first value of each static field, and the first items of a list or dictionary.
+	static List<(FieldInfo, object, object[])> first;
+
+	static void Keep(Type t)
+	{
+		RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+		foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			if (!f.IsLiteral)
+			{
+				object value = f.GetValue(null);
+				object[] items = value is IList && !(value is Array) ? ((IList)value).Cast<object>().ToArray() : null;
+				if (value is IDictionary)
+				{
+					List<object> entries = new List<object>();
+					for (IDictionaryEnumerator e = ((IDictionary)value).GetEnumerator(); e.MoveNext();)
+						entries.Add(e.Entry);
+					items = entries.ToArray();
+				}
+				if (!f.IsInitOnly || items != null)
+					first.Add((f, value, items));
+			}
+	}
+
+	// Runs host commands, one a line, and gives back what they printed.
+	public static string Run(params string[] lines)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			foreach (string line in lines)
+				Program.Run(line);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	public static string Screen()
+	{
+		return string.Join("\n", Program.Show());
+	}
+}
