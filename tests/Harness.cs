@@ -34,7 +34,7 @@ public static class Harness
 		foreach ((FieldInfo f, object value, object[] items) in first)
 		{
 			if (!f.IsInitOnly)
-				f.SetValue(null, value);
+				f.SetValue(null, Fresh(value));
 			if (items == null)
 				continue;
 			if (value is IList list)
@@ -78,6 +78,14 @@ public static class Harness
 				if (!f.IsInitOnly || items != null)
 					first.Add((f, value, items));
 			}
+	}
+
+	// A game object that a static field holds from its initialiser (an ad queue, the news feed)
+	// starts anew, as a new run would make it.
+	static object Fresh(object value)
+	{
+		return value == null || value is IList || value is IDictionary || value is Delegate || value.GetType().IsValueType
+			|| value.GetType().Assembly != typeof(UIManager).Assembly ? value : Activator.CreateInstance(value.GetType(), true);
 	}
 
 	// Runs host commands, one a line, and gives back what they printed.

@@ -68,6 +68,7 @@ public abstract class NativeAdBanner {
 	/// </summary>
 	public void OnAdFailedToLoad (string msg) {
 		NativeAPI.LogDebug ("NativeAdBanner.OnAdFailedToLoad (" + provider.ToString() + "): " + msg);
+		NativeAPI.LogAdFailedToLoad (provider.ToString(), msg);
 		isShowing = false;
 		responses++;
 		retries++;

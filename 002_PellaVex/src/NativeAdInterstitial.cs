@@ -68,6 +68,7 @@ public abstract class NativeAdInterstitial {
 
 	public void OnAdFailedToLoad (string msg) {
 		NativeAPI.LogDebug ("NativeAdInterstitial.OnAdFailedToLoad (" + provider.ToString() + "): " + msg);
+		NativeAPI.LogAdFailedToLoad (provider.ToString(), msg);
 		isCached = false;
 		responses++;
 		retries++;
