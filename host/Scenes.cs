@@ -422,7 +422,7 @@ public static class Scenes
 		hm.rudolph = Add<Animator>(Obj("rudolph", hm.transform));
 
 		GameObject ss = Obj("Spaceship");
-		Add<Rigidbody>(ss).mass = 1f;
+		Add<Rigidbody>(ss).mass = 1000f;
 		Spaceship sp = Add<Spaceship>(ss);
 		sp.thrusterForce = 1f;
 	}

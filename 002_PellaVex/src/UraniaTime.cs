@@ -407,7 +407,7 @@ public class UraniaTime {
 		DateTime dDateYear = new DateTime(dDate.Year, 1, 1);
 		long i = 0;
 
-		i = GetDaysBetween(dDateYear, dDate) + 1;
+		i = GetDaysBetween(dDate, dDateYear) + 1;
 		return i;
 	}
 	public static int GetDayOfWeek(DateTime dDate) {
@@ -492,7 +492,7 @@ public class UraniaTime {
 		if (iMonth == 1)
 			sMonth = "January";
 		else if (iMonth == 2)
-			sMonth = "Febuary";
+			sMonth = "February";
 		else if (iMonth == 3)
 			sMonth = "March";
 		else if (iMonth == 4)

@@ -51,14 +51,14 @@ public class dfControl : MonoBehaviour
 
 	protected float CalculateOpacity() { return Opacity * (Parent == null ? 1f : Parent.CalculateOpacity()); }
 
-	// Upper left, upper right, lower right, lower left, in world space.
+	// Upper left, upper right, lower left, lower right, in world space, as Daikon Forge orders them.
 	public Vector3[] GetCorners()
 	{
 		var s = transform.lossyScale;
 		var right = transform.rotation * new Vector3(Width * s.x, 0, 0);
 		var down = transform.rotation * new Vector3(0, -Height * s.y, 0);
 		var p = transform.position;
-		return new[] { p, p + right, p + right + down, p + down };
+		return new[] { p, p + right, p + down, p + right + down };
 	}
 
 	// Instantiates the prefab as a child control, keeping the prefab's relative position.

@@ -69,12 +69,15 @@ namespace UnityEngine
 				}
 
 			fixedAccum += Time.deltaTime;
+			// Inside FixedUpdate deltaTime reads the fixed step, as in Unity.
+			Time.deltaTime = Time.fixedDeltaTime;
 			while (fixedAccum >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
 			{
 				fixedAccum -= Time.fixedDeltaTime;
 				Phase("FixedUpdate");
 				foreach (Rigidbody r in bodies.ToArray()) if (r.gameObject.activeInHierarchy) r.Step(Time.fixedDeltaTime);
 			}
+			Time.deltaTime = frameTime * Time.timeScale;
 
 			Phase("Update");
 			RunInvokes();
