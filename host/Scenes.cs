@@ -156,6 +156,9 @@ public static class Scenes
 		bl.icon = Add<GUITexture>(Obj("icon", pfbLabel.transform));
 		bl.isIconVisible = true;
 		bl.isLabelVisible = true;
+		BodyLabelTK2D micro = Add<BodyLabelTK2D>(Obj("micro", pfbLabel.transform));
+		micro.text = Add<tk2dTextMesh>(Obj("text", micro.transform));
+		micro.icon = Add<tk2dSprite>(Obj("icon", micro.transform));
 		ui.pfbBodyLabel = pfbLabel;
 		ui.labelManager = Obj("labelManager");
 		ui.pfbButton = Button("pfbButton", prefabs, null, null, "icnSpeed1");

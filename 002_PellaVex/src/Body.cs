@@ -44,6 +44,7 @@ public class Body : MonoBehaviour
 	public float angularSize;
 
 	BodyLabel label;
+	BodyLabelTK2D microLabel; // the prefab's tk2d label, if it has one
 
 	public class BodyStats : XMLData
 	{
@@ -207,10 +208,18 @@ public class Body : MonoBehaviour
 			obj.transform.parent = UIManager.me.labelManager.transform;
 			label = obj.GetComponent<BodyLabel>();
 			label.InitPlanet( gameObject, Language.Get( name ), colour );
+			microLabel = obj.GetComponentInChildren<BodyLabelTK2D>();
+			if( microLabel != null )
+				microLabel.Init( gameObject, colour );
 		}
 		label.isLabelVisible = PellaVex.Settings.me.showTags;
 		label.isIconVisible = PellaVex.Settings.me.showTags;
 		label.DoUpdate();
+		if( microLabel != null )
+		{
+			microLabel.isLabelVisible = microLabel.isIconVisible = PellaVex.Settings.me.showTags;
+			microLabel.DoUpdate();
+		}
 	}
 
 	public void Translate()

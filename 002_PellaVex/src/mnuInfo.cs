@@ -111,6 +111,7 @@ public class mnuInfo : CustomWindow {
 						if (body.composition.Length > 10) {
 							txt = body.composition;
 							text = "<h4><p align='center'>Composition</p></h4>";
+							BodyStructure.SetBody(body);
 						}
 						else {
 							page = InfoPage.Description;

@@ -103,6 +103,7 @@ public class mnuMain : CustomWindow
     {
       mnuMode.Show();
     }
+    else OnModeClick(sender.gameObject);
   }
 
   public void OnModeClick(GameObject sender)
