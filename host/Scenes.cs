@@ -208,6 +208,7 @@ public static class Scenes
 		ui.menuControl = control.gameObject;
 
 		mnuInfo info = Window<mnuInfo>("mnuInfo", true, new Vector2(450, 600));
+		info.isToolbar = true;
 		info.licenseURL = "https://creativecommons.org/licenses/by-sa/3.0/";
 		info.lblTitle = Label("lblTitle", info.transform);
 		info.txtText = Ui<dfRichTextLabel>("txtText", info.transform);
@@ -223,6 +224,7 @@ public static class Scenes
 		}
 
 		mnuSpeed speed = Window<mnuSpeed>("mnuSpeed", false, new Vector2(400, 120));
+		speed.isToolbar = true;
 		speed.btnReset = Button("btnReset", speed.transform, null, null, "icnReset");
 		speed.btnCalendar = Button("btnCalendar", speed.transform, null, null, "icnCalendar");
 		speed.sldSpeed = Ui<dfSlider>("sldSpeed", speed.transform);

@@ -33,8 +33,11 @@ public static class Harness
 		}
 		foreach ((FieldInfo f, object value, object[] items) in first)
 		{
+			// A plain object of the game's (a queue, the feed) starts afresh, as in a new process.
 			if (!f.IsInitOnly)
-				f.SetValue(null, value);
+				f.SetValue(null, value != null && !value.GetType().IsValueType && value.GetType().Assembly == typeof(UIManager).Assembly
+					&& !(value is UnityEngine.Object) && items == null
+					? Activator.CreateInstance(value.GetType()) : value);
 			if (items == null)
 				continue;
 			if (value is IList list)

@@ -353,7 +353,7 @@ public class NativeAPI : MonoBehaviour {
 		// Non-featured apps are dropped at random until the total fits count, so featured apps
 		// always survive; if the featured apps alone outnumber count, apps empties and the result
 		// is still larger than count.
-		while (apps.Count + appsFeature.Count > count) {
+		while (apps.Count > 0 && apps.Count + appsFeature.Count > count) {
 			apps.RemoveAt(UnityEngine.Random.Range(0, apps.Count));
 		}
 		

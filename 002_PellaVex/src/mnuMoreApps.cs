@@ -63,6 +63,7 @@ public class mnuMoreApps : CustomWindow
       ClearAppItems();
 
       List<MoreApps_App> moreApps = NativeAPI.GetMoreAppsSelection(me.appItems.Count);
+      NativeAPI.UpdateAppsIcons(moreApps);
       // show the selected apps
       for (int i = 0; i < Mathf.Min(moreApps.Count, me.appItems.Count); ++i)
       {

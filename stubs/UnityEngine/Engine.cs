@@ -72,9 +72,12 @@ namespace UnityEngine
 			while (fixedAccum >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
 			{
 				fixedAccum -= Time.fixedDeltaTime;
+				// Inside FixedUpdate deltaTime is the fixed step, as in Unity.
+				Time.deltaTime = Time.fixedDeltaTime;
 				Phase("FixedUpdate");
 				foreach (Rigidbody r in bodies.ToArray()) if (r.gameObject.activeInHierarchy) r.Step(Time.fixedDeltaTime);
 			}
+			Time.deltaTime = frameTime * Time.timeScale;
 
 			Phase("Update");
 			RunInvokes();
