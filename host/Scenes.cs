@@ -25,8 +25,7 @@ public static class Scenes
 	public static GameObject Obj(string name, Transform parent = null, bool active = true)
 	{
 		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.SetParent(parent, false);
+		go.transform.SetParent(parent, false);
 		if (!active)
 			go.SetActive(false);
 		return go;
@@ -94,20 +93,11 @@ public static class Scenes
 		return Add<T>(p.gameObject);
 	}
 
-	static Material Mat(string name, Color colour)
+	static Material Mat(string name)
 	{
 		Material m = new Material();
 		m.name = name;
-		m.color = colour;
 		return m;
-	}
-
-	static TextAsset Data(string path)
-	{
-		TextAsset t = Resources.Load<TextAsset>(path);
-		if (t == null)
-			Debug.LogError("Scenes: missing resource " + path);
-		return t;
 	}
 
 	// ---- app: the splash scene, which loads the main scene additively ----
@@ -126,12 +116,10 @@ public static class Scenes
 		GameObject camObj = Obj("Main Camera");
 		camObj.tag = "MainCamera";
 		Camera cam = Add<Camera>(camObj);
-		cam.farClipPlane = 600f;
 		OrbitCam orbit = Add<OrbitCam>(camObj);
 		orbit.cam = cam;
 		orbit.camAxis = Obj("CamAxis");
 		Camera vectorCam = Add<Camera>(Obj("VectorCam"));
-		vectorCam.depth = 1;
 		Add<Preinit>(Obj("Preinit")).vectorCam = vectorCam;
 
 		// UI manager; fonts and prefabs are kept as inactive templates under Assets
@@ -374,8 +362,8 @@ public static class Scenes
 
 		// the solar system
 		SolarManager sm = Add<SolarManager>(Obj("SolarManager"));
-		sm.systemData = Data("solarsystem");
-		sm.orbitRingMat = Mat("OrbitRing", Color.white);
+		sm.systemData = Resources.Load<TextAsset>("solarsystem");
+		sm.orbitRingMat = Mat("OrbitRing");
 		sm.planetLineColour = new Color(0.4f, 0.6f, 1f, 0.5f);
 		sm.asteroidLineColour = new Color(0.6f, 0.6f, 0.6f, 0.3f);
 		sm.camVector = vectorCam;
@@ -400,7 +388,7 @@ public static class Scenes
 		sm.objSpaceDust = Obj("SpaceDust", camObj.transform);
 
 		SpacecraftManager scm = Add<SpacecraftManager>(Obj("SpacecraftManager"));
-		scm.craftData = Data("spacecraft");
+		scm.craftData = Resources.Load<TextAsset>("spacecraft");
 		foreach (string name in new[] { "voyager1", "hubble" })
 		{
 			GameObject craft = Obj(name, scm.transform, false);
@@ -416,10 +404,8 @@ public static class Scenes
 		bs.pfbStarHidetailDisc = Disc("pfbStarHidetailDisc", prefabs);
 		bs.pfbStarLodetailDisc = Disc("pfbStarLodetailDisc", prefabs);
 		bs.pfbCore = Disc("pfbCore", prefabs);
-		foreach (KeyValuePair<string, string> c in new Dictionary<string, string> { { "grey", "A9A9A9" }, { "white", "FFFFFF" },
-			{ "beige", "EEE8AA" }, { "yellow", "FFFACD" }, { "red", "FA8072" }, { "pink", "FFA07A" }, { "brown", "DEB887" },
-			{ "orange", "F4A460" }, { "blue", "6495ED" }, { "aqua", "B0E0E6" }, { "green", "90EE90" } })
-			bs.colours.Add(Mat(c.Key, UIManager.ParseColour(c.Value)));
+		foreach (string c in new[] { "grey", "white", "beige", "yellow", "red", "pink", "brown", "orange", "blue", "aqua", "green" })
+			bs.colours.Add(Mat(c));
 
 		HolidayManager hm = Add<HolidayManager>(Obj("HolidayManager"));
 		hm.santa = Add<Animator>(Obj("santa", hm.transform));

@@ -39,10 +39,10 @@ public class FlightAndDemoTests
 		Assert.InRange(Spaceship.me.throttle, 47f, 52f);
 		Harness.Run("frames 60");
 		Assert.Contains("mnuSpaceshipControl/ebVelocity: bar 1.00", Harness.Screen());
-		Assert.True(heading != ship.rotation);
+		Assert.False(Harness.Same(heading, ship.rotation));
 		Assert.True(Vector3.Distance(start, ship.position) > 1f);
 		Assert.True(Vector3.Distance(cam.position, ship.position) <= body.velocity.magnitude * Time.fixedDeltaTime + 1e-3f);
-		Assert.True(cam.rotation == ship.rotation);
+		Assert.True(Harness.Same(cam.rotation, ship.rotation));
 		Assert.NotNull(Sound("Thruster"));
 		Assert.Equal(0.4f, Sound("Engine").volume, 3);
 		Assert.NotNull(Sound("Ambience"));
@@ -82,7 +82,7 @@ public class FlightAndDemoTests
 			Assert.Same(SolarManager.me.objEarth.transform, h.transform.parent);
 			Quaternion turned = h.transform.localRotation * Quaternion.Euler(0, 10, 0);
 			Harness.Run("frames 15");
-			Assert.True(turned == h.transform.localRotation);
+			Assert.True(Harness.Same(turned, h.transform.localRotation));
 		}
 
 		Harness.Run("click mnuMain/btnMode", "click mnuMain/mnuMode/btnFreeFlight", "frames 3");
@@ -184,12 +184,12 @@ public class FlightAndDemoTests
 		EnergyBar3DBase bar = anchor.energyBar;
 		anchor.RelativePosition = new Vector3(100, 50);
 		anchor.Size = new Vector2(128, 64);
-		anchor.Color = new Color(1, 0, 0);
+		anchor.Color = new Color(1, 0, 0, 1);
 		panel.Opacity = 0.5f;
 		Harness.Run("frames 1");
 		Assert.Equal(new Vector3(164, -82, 0), bar.transform.position);
 		Assert.Equal(new Vector3(0.5f, 2f, 1f), bar.transform.localScale);
-		Assert.Equal(new Color(1, 0, 0), bar.tint);
+		Assert.Equal(new Color(1, 0, 0, 1), bar.tint);
 		Assert.Equal(0.5f, bar.opacity);
 		anchor.IsVisible = false;
 		Harness.Run("frames 1");

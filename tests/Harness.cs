@@ -110,4 +110,10 @@ public static class Harness
 	{
 		return string.Join("\n", Program.Show());
 	}
+
+	// Whether two rotations turn alike.
+	public static bool Same(Quaternion a, Quaternion b)
+	{
+		return Math.Abs(Quaternion.Dot(a, b)) > 0.999999f;
+	}
 }

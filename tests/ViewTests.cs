@@ -25,7 +25,7 @@ public class ViewTests
 
 	static double Degrees(Vector3 a, Vector3 b)
 	{
-		return Math.Acos(Math.Clamp(Vector3.Dot(a.normalized, b.normalized), -1f, 1f)) * 180 / Math.PI;
+		return 2 * Math.Asin(Math.Min(1, (a.normalized - b.normalized).magnitude / 2)) * 180 / Math.PI;
 	}
 
 	[Fact]
@@ -54,7 +54,7 @@ public class ViewTests
 		Harness.Run("frames 1");
 		double turn = SolarManager.simFrameSecs * 360 / (SolarManager.me.objSol.stats.day * 86400);
 		Assert.Equal(turn, Degrees(sun * Vector3.forward, SolarManager.me.objSol.objHidetail.rotation * Vector3.forward), 1);
-		Assert.Equal(SolarManager.me.objSol.objHidetail.rotation, SolarManager.me.objSol.objLodetail.rotation);
+		Assert.True(Harness.Same(SolarManager.me.objSol.objHidetail.rotation, SolarManager.me.objSol.objLodetail.rotation));
 		Harness.Run("frames 29");
 		Assert.InRange((SolarManager.simDate - date).TotalDays, 178, 186); // 30 frames are a second: 182 days at three months a half second
 		Assert.InRange(Degrees(earth, B("earth").transform.position), 170, 190);

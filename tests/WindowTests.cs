@@ -259,7 +259,7 @@ public class WindowTests
 		Assert.True(Active(mnuSettings.me));
 		Assert.True(pnlBlocker.me.gameObject.activeSelf);
 		Assert.Equal("DE", Language.current);
-		Assert.Equal("DE", PlayerPrefs.GetString("language"));
+		Assert.Equal("DE", PlayerPrefs.GetString("language", ""));
 		screen = Harness.Screen();
 		Assert.Contains("mnuSettings/lblSettings: Einstellungen", screen);
 		Assert.Contains("mnuTargets/earth/lblearth: Erde", screen);

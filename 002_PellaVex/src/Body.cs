@@ -44,7 +44,7 @@ public class Body : MonoBehaviour
 	public float angularSize;
 
 	BodyLabel label;
-	BodyLabelTK2D microLabel; // the prefab's tk2d label, if it has one
+	BodyLabelTK2D microLabel; // the prefab's tk2d label
 
 	public class BodyStats : XMLData
 	{
@@ -183,8 +183,6 @@ public class Body : MonoBehaviour
 	public void DoUpdate()
 	{
 		Camera cam = Camera.main;
-		if( cam == null )
-			return;
 		float dist = Vector3.Distance( cam.transform.position, transform.position );
 		angularSize = dist > radius ? 2 * Mathf.Asin( radius / dist ) * Mathf.Rad2Deg : 180f;
 	}
@@ -209,17 +207,13 @@ public class Body : MonoBehaviour
 			label = obj.GetComponent<BodyLabel>();
 			label.InitPlanet( gameObject, Language.Get( name ), colour );
 			microLabel = obj.GetComponentInChildren<BodyLabelTK2D>();
-			if( microLabel != null )
-				microLabel.Init( gameObject, colour );
+			microLabel.Init( gameObject, colour );
 		}
 		label.isLabelVisible = PellaVex.Settings.me.showTags;
 		label.isIconVisible = PellaVex.Settings.me.showTags;
 		label.DoUpdate();
-		if( microLabel != null )
-		{
-			microLabel.isLabelVisible = microLabel.isIconVisible = PellaVex.Settings.me.showTags;
-			microLabel.DoUpdate();
-		}
+		microLabel.isLabelVisible = microLabel.isIconVisible = PellaVex.Settings.me.showTags;
+		microLabel.DoUpdate();
 	}
 
 	public void Translate()

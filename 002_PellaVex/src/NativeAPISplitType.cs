@@ -2,5 +2,4 @@
 /// How a build's binary is split for the store.
 /// </summary>
 public enum NativeAPISplitType {
-	None
 }

@@ -59,9 +59,6 @@ public class OrbitCam : MonoBehaviour
 
 	public static void DoUpdate()
 	{
-		if( me.camDstObject == null )
-			return;
-
 		Transform axis = me.camAxis.transform;
 		Vector3 dst = me.camDstObject.transform.position;
 		if( me.flight < 1f )

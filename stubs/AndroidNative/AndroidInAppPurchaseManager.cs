@@ -62,7 +62,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	readonly List<string> skus = new List<string>();
 
 	// Registers a product the store sells, as the plugin's settings list them.
-	public void addProduct(string SKU) { if (!skus.Contains(SKU)) skus.Add(SKU); }
+	public void addProduct(string SKU) { skus.Add(SKU); }
 
 	public void loadStore()
 	{

@@ -76,7 +76,7 @@ public class dfCheckbox : dfControl
 
 public class dfButton : dfControl
 {
-	public enum ButtonState { Default, Focus, Hover, Pressed, Disabled }
+	public enum ButtonState { Default, Pressed, Disabled }
 	[SerializeField] ButtonState state;
 
 	// A change is signalled as OnButtonStateChanged(control, state) to the object's scripts.
@@ -101,10 +101,7 @@ public class dfButton : dfControl
 	}
 }
 
-public class dfMarkupTagAnchor
-{
-	public string HRef;
-}
+public class dfMarkupTagAnchor { }
 
 public class dfRichTextLabel : dfControl
 {
@@ -115,8 +112,7 @@ public class dfRichTextLabel : dfControl
 	// A click lands on the first link of the text, if there is one.
 	protected override void OnMouse(string message)
 	{
-		var link = Regex.Match(Text ?? "", "<a\\b[^>]*\\bhref\\s*=\\s*['\"]([^'\"]*)['\"]", RegexOptions.IgnoreCase);
-		if (message == "OnClick" && link.Success && LinkClicked != null)
-			LinkClicked(this, new dfMarkupTagAnchor { HRef = link.Groups[1].Value });
+		if (message == "OnClick" && Regex.IsMatch(Text, "<a\\b[^>]*\\bhref\\s*=", RegexOptions.IgnoreCase) && LinkClicked != null)
+			LinkClicked(this, new dfMarkupTagAnchor());
 	}
 }

@@ -37,7 +37,7 @@ public abstract class dfTweenPlayableBase : MonoBehaviour
 	public string TweenName;
 }
 
-// Moves Target (or the control on its own object) from StartValue to EndValue over Length seconds.
+// Moves Target from StartValue to EndValue over Length seconds.
 public class dfTweenVector3 : dfTweenPlayableBase
 {
 	public dfControl Target;
@@ -49,27 +49,20 @@ public class dfTweenVector3 : dfTweenPlayableBase
 
 	public void Play() { playing = true; elapsed = 0; }
 	public void Stop() { playing = false; }
-	public void Reset() { playing = false; Apply(StartValue); }
+	public void Reset() { playing = false; Target.RelativePosition = StartValue; }
 
 	void Update()
 	{
 		if (!playing)
 			return;
 		elapsed += Time.deltaTime;
-		float t = Length > 0 ? Mathf.Clamp01(elapsed / Length) : 1f;
-		Apply(Vector3.Lerp(StartValue, EndValue, t));
+		float t = Mathf.Clamp01(elapsed / Length);
+		Target.RelativePosition = Vector3.Lerp(StartValue, EndValue, t);
 		if (t < 1f)
 			return;
 		playing = false;
 		if (TweenCompleted != null)
 			TweenCompleted(this);
-	}
-
-	void Apply(Vector3 value)
-	{
-		var c = Target != null ? Target : GetComponent<dfControl>();
-		if (c != null)
-			c.RelativePosition = value;
 	}
 }
 

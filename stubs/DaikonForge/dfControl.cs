@@ -8,7 +8,6 @@ using UnityEngine;
 
 public class dfMouseEventArgs
 {
-	public dfControl Source;
 	public bool Used;
 }
 
@@ -81,7 +80,7 @@ public class dfControl : MonoBehaviour
 	{
 		if (!gameObject.activeInHierarchy || !IsVisible || !IsEnabled)
 			return false;
-		var args = new dfMouseEventArgs { Source = this };
+		var args = new dfMouseEventArgs();
 		OnMouse(message);
 		for (var c = this; c != null && !args.Used; c = c.Parent)
 			c.Signal(message, c, args);

@@ -14,13 +14,6 @@ public static class EasyTouch
 {
 	public static event Action<Gesture> On_TouchDown, On_SimpleTap, On_DoubleTap, On_SwipeStart, On_Swipe, On_SwipeEnd, On_PinchIn, On_PinchOut, On_PinchEnd;
 
-	public static void Tap(GameObject picked, bool twice = false)
-	{
-		var g = new Gesture { pickObject = picked };
-		Raise(On_TouchDown, g);
-		Raise(twice ? On_DoubleTap : On_SimpleTap, g);
-	}
-
 	public static void Swipe(Vector2 delta)
 	{
 		var g = new Gesture { deltaPosition = delta };

@@ -13,9 +13,7 @@ public class ProFlareBatch : MonoBehaviour
 
 	public void DoUpdate()
 	{
-		Camera cam = GameCamera != null ? GameCamera : Camera.main;
-		if (cam == null) return;
 		foreach (ProFlare flare in FindObjectsOfType<ProFlare>())
-			flare.LensPosition = cam.WorldToViewportPoint(flare.transform.position);
+			flare.LensPosition = GameCamera.WorldToViewportPoint(flare.transform.position);
 	}
 }

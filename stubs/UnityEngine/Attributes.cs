@@ -9,19 +9,10 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
-	public enum KeyCode
-	{
-		None, Backspace, Tab, Return, Escape, Space, Delete, Menu,
-		UpArrow, DownArrow, LeftArrow, RightArrow,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt,
-		Mouse0, Mouse1, Mouse2
-	}
+	public enum KeyCode { Escape }
 
-	public enum TextAlignment { Left, Center, Right }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAlignment { Left, Center }
+	public enum TextAnchor { UpperCenter, LowerCenter }
 }
 
 // Nothing from these two is used; a type in each makes the namespaces exist for the scripts' using directives.

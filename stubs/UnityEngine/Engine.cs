@@ -71,7 +71,7 @@ namespace UnityEngine
 			fixedAccum += Time.deltaTime;
 			// Inside FixedUpdate deltaTime reads the fixed step, as in Unity.
 			Time.deltaTime = Time.fixedDeltaTime;
-			while (fixedAccum >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
+			while (fixedAccum >= Time.fixedDeltaTime - 1e-6f)
 			{
 				fixedAccum -= Time.fixedDeltaTime;
 				Phase("FixedUpdate");
@@ -205,14 +205,11 @@ namespace UnityEngine
 		{
 			var key = (type, name, args);
 			MethodInfo m;
-			lock (methodCache)
-			{
-				if (methodCache.TryGetValue(key, out m)) return m;
-				for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
-					foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (mi.Name == name && mi.GetParameters().Length == args && !mi.ContainsGenericParameters) { m = mi; break; }
-				methodCache[key] = m;
-			}
+			if (methodCache.TryGetValue(key, out m)) return m;
+			for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
+				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (mi.Name == name && mi.GetParameters().Length == args && !mi.ContainsGenericParameters) { m = mi; break; }
+			methodCache[key] = m;
 			return m;
 		}
 
@@ -232,7 +229,6 @@ namespace UnityEngine
 
 		internal static bool Send(GameObject go, string name, object value)
 		{
-			if (go == null || !go.activeInHierarchy) return false;
 			bool any = false;
 			foreach (Component c in go.components.ToArray())
 			{
@@ -259,9 +255,7 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.ToArray())
 			{
 				if (!invokes.Contains(i) || i.due > Time.time + 1e-5f) continue;
-				if (i.owner.destroyed) { invokes.Remove(i); continue; }
-				if (i.repeat > 0) i.due += i.repeat;
-				else invokes.Remove(i);
+				i.due += i.repeat;
 				if (FindMethod(i.owner.GetType(), i.method, 0) == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 				else Call(i.owner, i.method, null);
 			}
@@ -269,7 +263,6 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -287,7 +280,6 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				if (!coroutines.Contains(c)) continue;
-				if (c.owner.destroyed) { coroutines.Remove(c); continue; }
 				if (c.lastFrame == Time.frameCount) continue;
 				object w = c.waitingOn;
 				if (w is Coroutine && !((Coroutine)w).done) continue;

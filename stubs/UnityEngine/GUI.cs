@@ -1,6 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUISkin, GUIStyle): each control drawn is recorded as "Kind: caption" in Engine.guiControls; clicks come from Engine.ClickGui.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 
 namespace UnityEngine
@@ -24,7 +23,7 @@ namespace UnityEngine
 			foreach (GUIStyle s in new[] { label, button, toggle })
 				if (string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 			foreach (GUIStyle s in customStyles)
-				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
+				if (string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 			Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
 			return new GUIStyle();
 		}
@@ -53,13 +52,12 @@ namespace UnityEngine
 		internal static void Reset() { BeginPass(); defaultSkin = new GUISkin { name = "GameSkin" }; }
 
 		internal static void Record(string kind, string caption) { Engine.guiControls.Add(kind + ": " + caption); }
-		internal static bool Clicked(string caption) { return enabled && caption != null && Engine.clicks.Contains(caption); }
+		internal static bool Clicked(string caption) { return enabled && Engine.clicks.Contains(caption); }
 		internal static string Num(float f) { return f.ToString("0.###", CultureInfo.InvariantCulture); }
 
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", text); }
 
 		public static bool Button(Rect position, string text) { Record("Button", text); return Clicked(text); }
-
 
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount, GUIStyle style)
 		{

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -22,7 +21,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -58,7 +56,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -150,7 +147,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
@@ -171,16 +167,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name == null) return null;
-			if (name.Contains("/"))
-			{
-				string path = name.TrimStart('/');
-				foreach (GameObject go in Engine.objects)
-					if (go.activeInHierarchy && go.transform.Path().EndsWith(path) &&
-						(go.transform.Path() == path || (!name.StartsWith("/") && go.transform.Path().EndsWith("/" + path))))
-						return go;
-				return null;
-			}
 			foreach (GameObject go in Engine.objects)
 				if (go.activeInHierarchy && go.name == name) return go;
 			return null;
@@ -202,9 +188,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 		public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value); }
 
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
@@ -228,7 +211,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
@@ -268,19 +250,15 @@ namespace UnityEngine
 			get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == _parent) return;
-			for (Transform t = p; t != null; t = t._parent) if (t == this) return;
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			if (_parent != null) _parent.children.Remove(this);
@@ -297,19 +275,6 @@ namespace UnityEngine
 		}
 		internal void Detach() { if (_parent != null) _parent.children.Remove(this); _parent = null; }
 		static float Div(float a, float b) { return b == 0 ? a : a / b; }
-
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
-		}
 
 		public Vector3 TransformPoint(Vector3 p)
 		{

@@ -46,8 +46,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		static readonly object gate = new object();
-		static void Write(string line) { lock (gate) Console.WriteLine(line); }
+		static void Write(string line) { Console.WriteLine(line); }
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
@@ -98,7 +97,6 @@ namespace UnityEngine
 				foreach (string line in File.ReadAllLines(FilePath, Encoding.UTF8))
 				{
 					string[] p = line.Split('\t');
-					if (p.Length != 3) continue;
 					string key = Unescape(p[0]), v = Unescape(p[2]);
 					var inv = System.Globalization.CultureInfo.InvariantCulture;
 					if (p[1] == "int") values[key] = int.Parse(v, inv);
@@ -136,34 +134,23 @@ namespace UnityEngine
 			File.WriteAllText(FilePath, b.ToString(), new UTF8Encoding(false));
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 	}
 
 	public class TextAsset : Object
 	{
 		string _text;
-		byte[] _bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { _text = text; _bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes, string name)
 		{
-			_bytes = bytes;
 			_text = new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF');
 			this.name = name;
 		}
 		public string text { get { return _text; } }
-		public byte[] bytes { get { return _bytes; } }
-		public override string ToString() { return _text; }
 	}
 
 	public static class Resources
@@ -183,29 +170,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32 }
+	public enum TextureFormat { ARGB32 }
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
-
-	public class Texture2D : Texture
+	public class Texture2D : Object
 	{
 		internal byte[] data = new byte[0];
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-
-		internal void LoadImage(byte[] bytes)
-		{
-			data = bytes ?? new byte[0];
-			// PNG header: width and height are big-endian ints at offsets 16 and 20
-			if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-			{
-				width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-				height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-			}
-		}
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 		public byte[] EncodeToPNG() { return (byte[])data.Clone(); }
 	}
 
@@ -217,11 +187,8 @@ namespace UnityEngine
 		byte[] data = new byte[0];
 		string err;
 
-		public readonly string url;
-
 		public WWW(string url)
 		{
-			this.url = url;
 			string fetch = Redirect(url);
 			task = Task.Run(async () =>
 			{
@@ -251,14 +218,14 @@ namespace UnityEngine
 			return b.Uri.AbsoluteUri;
 		}
 
-		internal bool WaitDone(int ms) { try { task.Wait(ms); } catch (AggregateException) { } return done; }
+		internal bool WaitDone(int ms) { task.Wait(ms); return done; }
 
 		public bool isDone { get { return done; } }
 		public string error { get { return done ? err : null; } }
 		public byte[] bytes { get { return done ? data : new byte[0]; } }
 		public int bytesDownloaded { get { return done ? data.Length : 0; } }
 		public string text { get { return done ? new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF') : ""; } }
-		public void LoadImageIntoTexture(Texture2D tex) { if (tex != null) tex.LoadImage(bytes); }
+		public void LoadImageIntoTexture(Texture2D tex) { tex.data = bytes; }
 		public void Dispose() { }
 	}
 }

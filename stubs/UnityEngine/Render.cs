@@ -1,19 +1,11 @@
-// Stand-in for Unity's rendering, physics and audio components, kept plain: Camera, Renderer, Material, Mesh, colliders, Rigidbody, Physics, AudioSource, Animator, TrailRenderer, GUIText, GUITexture, Font.
-using System;
-using System.Collections.Generic;
+// Stand-in for Unity's rendering, physics and audio components, kept plain: Camera, Renderer, Material, Mesh, colliders, Rigidbody, Physics, AudioSource, Animator, TrailRenderer, GUIText, GUITexture.
 
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public float depth;
-		public bool orthographic;
-		public float orthographicSize = 5f;
-
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
 		{
@@ -25,16 +17,13 @@ namespace UnityEngine
 			}
 		}
 
-		// Half the view height at distance 1 (perspective) or the fixed half height (orthographic).
-		float HalfHeight { get { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
-
-		// Plain projection from the transform; z is the distance along the view direction (negative behind).
+		// Plain perspective projection from the transform; z is the distance along the view direction (negative behind).
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			float d = orthographic ? 1 : Math.Abs(l.z) < 1e-7f ? 1e-7f : l.z;
-			float h = HalfHeight;
-			return new Vector3(0.5f + l.x / (d * h * aspect) * 0.5f, 0.5f + l.y / (d * h) * 0.5f, l.z);
+			// half the view height and width at distance l.z
+			float h = l.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), w = h * Screen.width / Screen.height;
+			return new Vector3(0.5f + l.x / w * 0.5f, 0.5f + l.y / h * 0.5f, l.z);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 p)
@@ -43,34 +32,17 @@ namespace UnityEngine
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 
-		// The ray starts on the near plane: from the camera through the screen point, or straight ahead when orthographic.
-		public Ray ScreenPointToRay(Vector3 s)
-		{
-			float h = HalfHeight;
-			Vector3 off = new Vector3((s.x / Screen.width - 0.5f) * 2 * h * aspect, (s.y / Screen.height - 0.5f) * 2 * h, 0);
-			Vector3 fwd = transform.rotation * Vector3.forward;
-			if (orthographic) return new Ray(transform.position + transform.rotation * off + fwd * nearClipPlane, fwd);
-			Vector3 dir = transform.rotation * (off + Vector3.forward);
-			return new Ray(transform.position + dir * nearClipPlane, dir);
-		}
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(); }
 	}
 
-	public class Material : Object
-	{
-		public Color color = Color.white;
-	}
+	public class Material : Object { }
 
 	public class Mesh : Object { }
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		Material _material;
-		public Material material
-		{
-			get { if (_material == null) _material = new Material { name = "Default-Material" }; return _material; }
-			set { _material = value; }
-		}
+		public Material material;
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
@@ -143,14 +115,11 @@ namespace UnityEngine
 		public void Stop() { startedAt = -1; }
 	}
 
+	// Nothing plays animations, so a parameter set changes nothing.
 	public class Animator : Behaviour
 	{
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
+		public void SetFloat(string name, float value) { }
 	}
-
-	public class Font : Object { }
 
 	public class GUIElement : Behaviour { }
 

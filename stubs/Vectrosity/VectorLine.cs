@@ -1,4 +1,4 @@
-// Stand-in for Vectrosity: a line keeps its points, colour and shown state; there is no renderer, so drawing changes nothing.
+// Stand-in for Vectrosity: a line keeps its points and shown state; there is no renderer, so drawing changes nothing.
 using UnityEngine;
 
 namespace Vectrosity
@@ -8,22 +8,18 @@ namespace Vectrosity
 
 	public class VectorLine
 	{
-		public static Camera camera3D;
 		public static int vectorLayer3D;
 
-		public string name;
 		public Vector3[] points3;
-		public Color color;
 		public bool active = true;
 
 		public VectorLine(string name, Vector3[] points, Color color, Material material, float width, LineType lineType, Joins joins)
 		{
-			this.name = name;
 			points3 = points;
-			this.color = color;
 		}
 
-		public static void SetCamera3D(Camera camera) { camera3D = camera; }
+		// There is no renderer to draw with the camera.
+		public static void SetCamera3D(Camera camera) { }
 
 		public static void SetLineParameters(Color color, Material material, float width, float capLength, int depth, LineType lineType, Joins joins)
 		{

@@ -27,7 +27,7 @@ public class iTween : MonoBehaviour
 	void Update()
 	{
 		elapsed += Time.deltaTime;
-		float t = time > 0 ? Mathf.Clamp01(elapsed / time) : 1f;
+		float t = Mathf.Clamp01(elapsed / time);
 		Send("onupdate", "onupdatetarget", from + (to - from) * t);
 		if (t < 1f) return;
 		Destroy(this);
