@@ -21,14 +21,15 @@ public class DataTests
 		Assert.Equal("Sun", Language.Get("sol"));
 	}
 
-	[Theory]
-	[InlineData("EN")]
-	[InlineData("DE")]
-	public void EveryMonthNameIsAKey(string code)
+	[Fact]
+	public void EveryMonthNameIsAKey()
 	{
-		Language.SwitchLanguage(code);
-		for (int m = 1; m <= 12; m++)
-			Assert.True(Language.Has(new DateTime(2000, m, 1).ToString("MMMM").ToLower()));
+		foreach (string code in new[] { "EN", "DE" })
+		{
+			Language.SwitchLanguage(code);
+			for (int m = 1; m <= 12; m++)
+				Assert.True(Language.Has(new DateTime(2000, m, 1).ToString("MMMM").ToLower()));
+		}
 	}
 
 	[Fact]
