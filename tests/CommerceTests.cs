@@ -3,45 +3,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using Xunit;
 
 public class CommerceTests
 {
 	const string Tracker = "Analytics [UA-XXXXXXXX-1] ";
 
-	// Serves `ads` at /ads/googleplay.xml (anything else, or no `ads`: 404) on a free port of
-	// 127.0.0.1, with WWW_HOST pointing there while `run` runs.
+	// Serves `ads` at /ads/googleplay.xml (no `ads`: 404) while `run` runs.
 	static void WithServer(string ads, Action run)
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		HttpListener http = new HttpListener();
-		http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		http.Start();
-		Task.Run(async () =>
+		using (Server server = new Server())
 		{
-			try
-			{
-				while (true)
-				{
-					HttpListenerContext c = await http.GetContextAsync();
-					byte[] body = ads != null && c.Request.Url.AbsolutePath == "/ads/googleplay.xml" ? Encoding.UTF8.GetBytes(ads) : new byte[0];
-					c.Response.StatusCode = body.Length > 0 ? 200 : 404;
-					c.Response.OutputStream.Write(body, 0, body.Length);
-					c.Response.Close();
-				}
-			}
-			catch (Exception) { }
-		});
-		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + port);
-		try { run(); }
-		finally { Environment.SetEnvironmentVariable("WWW_HOST", null); http.Close(); }
+			if (ads != null)
+				server.files["/ads/googleplay.xml"] = ads;
+			run();
+		}
 	}
 
 	// Starts the app up to its first frame: the main scene is built, billing has not yet read the

@@ -8,6 +8,9 @@ using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using System.Net.Sockets;
+using System.Net;
 using UnityEngine;
 using Xunit;
 
@@ -115,5 +118,47 @@ public static class Harness
 	public static bool Same(Quaternion a, Quaternion b)
 	{
 		return Math.Abs(Quaternion.Dot(a, b)) > 0.999999f;
+	}
+}
+
+// A static file server on 127.0.0.1 behind WWW_HOST: path -> body; anything else is a 404.
+public sealed class Server : IDisposable
+{
+	readonly HttpListener http = new HttpListener();
+	public readonly Dictionary<string, string> files = new Dictionary<string, string>();
+	public readonly List<string> asked = new List<string>();
+
+	public Server()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		http.Start();
+		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + port);
+		Serve();
+	}
+
+	async void Serve()
+	{
+		while (http.IsListening)
+		{
+			HttpListenerContext c;
+			try { c = await http.GetContextAsync(); }
+			catch (Exception) { return; }
+			string path = c.Request.Url.AbsolutePath, body;
+			lock (asked) asked.Add(path);
+			c.Response.StatusCode = files.TryGetValue(path, out body) ? 200 : 404;
+			byte[] data = Encoding.UTF8.GetBytes(body ?? "");
+			c.Response.OutputStream.Write(data, 0, data.Length);
+			c.Response.Close();
+		}
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("WWW_HOST", null);
+		http.Stop();
 	}
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using PellaVex;
 using UnityEngine;
@@ -13,48 +11,6 @@ using Xunit;
 // quit and the FPS counter, each run through the host's commands.
 public class WindowTests
 {
-	// A static file server on 127.0.0.1 behind WWW_HOST: path -> body; anything else is a 404.
-	sealed class Server : IDisposable
-	{
-		readonly HttpListener http = new HttpListener();
-		public readonly Dictionary<string, string> files = new Dictionary<string, string>();
-		public readonly List<string> asked = new List<string>();
-
-		public Server()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			http.Start();
-			Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + port);
-			Serve();
-		}
-
-		async void Serve()
-		{
-			while (http.IsListening)
-			{
-				HttpListenerContext c;
-				try { c = await http.GetContextAsync(); }
-				catch (Exception) { return; }
-				string path = c.Request.Url.AbsolutePath, body;
-				lock (asked) asked.Add(path);
-				c.Response.StatusCode = files.TryGetValue(path, out body) ? 200 : 404;
-				byte[] data = Encoding.UTF8.GetBytes(body ?? "");
-				c.Response.OutputStream.Write(data, 0, data.Length);
-				c.Response.Close();
-			}
-		}
-
-		public void Dispose()
-		{
-			Environment.SetEnvironmentVariable("WWW_HOST", null);
-			http.Stop();
-		}
-	}
-
 	const string MoreAppsPath = "/moreapps/googleplay.xml", FeedPath = "/category/space-exploration/feed/";
 
 	static string App(string id, bool featured, string description = "")
