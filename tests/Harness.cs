@@ -53,6 +53,9 @@ public static class Harness
 					map.Add(item.Key, item.Value);
 			}
 		}
+		// Downloads stay on this machine: with no test server up, they go to a closed local port.
+		if (Environment.GetEnvironmentVariable("WWW_HOST") == null)
+			Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:9");
 		dataPath = path ?? Directory.CreateTempSubdirectory("test").FullName;
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		Program.scene = scene;
