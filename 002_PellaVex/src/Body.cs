@@ -159,10 +159,12 @@ public class Body : MonoBehaviour
 			// Pairs of points, one pair a segment, as a discrete VectorLine takes them.
 			int segments = type == BodyType.Asteroid ? orbitSegments : SolarManager.orbitRingSegments;
 			orbitPoints = new Vector3[segments * 2];
+			// Each segment starts where the one before it ends.
+			Vector3 start = ToScene( OrbitMath.calcAtAnomaly( orbit, SolarManager.simJulianDate, 0 ) );
 			for( int k = 0; k < segments; k++ )
 			{
-				orbitPoints[k * 2] = ToScene( OrbitMath.calcAtAnomaly( orbit, SolarManager.simJulianDate, 2 * Math.PI * k / segments ) );
-				orbitPoints[k * 2 + 1] = ToScene( OrbitMath.calcAtAnomaly( orbit, SolarManager.simJulianDate, 2 * Math.PI * (k + 1) / segments ) );
+				orbitPoints[k * 2] = start;
+				start = orbitPoints[k * 2 + 1] = ToScene( OrbitMath.calcAtAnomaly( orbit, SolarManager.simJulianDate, 2 * Math.PI * (k + 1) / segments ) );
 			}
 		}
 	}
