@@ -230,6 +230,9 @@ public class WindowTests
 	public void ToolsMenuRatesSharesAndOpensItsLinksAndWindows()
 	{
 		Begin();
+		// First run, the more-apps list not downloaded: the translated text is shared.
+		Harness.Run("click mnuControl/btnOptions", "click mnuTools/btnShare");
+		Assert.Contains("message '" + Language.Get("sharemsg") + "\n", Harness.Run("click mnuMsg/btnYes"));
 		File.WriteAllText(Path.Combine(Harness.dataPath, "moreapps.xml"), "<apps>" + App("a1", false) + "</apps>");
 		Application.Quit();
 		using (Server server = new Server())

@@ -278,9 +278,9 @@ public class NativeAPI : MonoBehaviour {
 	}
 	
 	public static void ShareApp (string title, string msg, string source, string language) {
-		// UpdateMoreApps must have filled moreApps first. The matching description for the
-		// language replaces the message passed in.
-		MoreApps_App appA = moreApps.FindById(BundleInfo.bundleIdentifier.ToLower());
+		// With no more-apps list yet (not downloaded, or the cache unreadable) the message passed in
+		// is shared; otherwise the matching description for the language replaces it.
+		MoreApps_App appA = moreApps == null ? null : moreApps.FindById(BundleInfo.bundleIdentifier.ToLower());
 		if (appA != null  &&  appA.description.ContainsKey(language.ToLower())) {
 			LogDebug("DropGame.ShareApp: Sharing moreapps description for " + BundleInfo.bundleIdentifier);
 			msg = appA.description[language.ToLower()];

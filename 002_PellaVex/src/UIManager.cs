@@ -522,7 +522,7 @@ public class UIManager : MonoBehaviour {
 	/// </summary>
 	public static void ShareApp(string source, bool confirm) {
 		string msg = Language.Get ("sharemsg");
-		MoreApps_App matched = NativeAPI.moreApps.FindById(BundleInfo.bundleIdentifier.ToLower());
+		MoreApps_App matched = NativeAPI.moreApps == null ? null : NativeAPI.moreApps.FindById(BundleInfo.bundleIdentifier.ToLower());
 		if (matched != null && matched.description.ContainsKey(PellaVex.Settings.me.language.ToLower())) {
 			NativeAPI.LogDebug("ShareApp: Sharing moreapps description for " + BundleInfo.bundleIdentifier);
 			msg = matched.description[PellaVex.Settings.me.language.ToLower()];
