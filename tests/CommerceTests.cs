@@ -61,6 +61,22 @@ public class CommerceTests
 	}
 
 	[Fact]
+	public void AdsAreReadyOnceEachInitWhenEveryProviderHasAnswered()
+	{
+		StartApp();
+		NativeAPI.me.isDebug = true;
+		Assert.Equal(1, Count(Harness.Run("frames 90"), "NativeAds.Ready: Executing callback"));
+		// started again, then on the Amazon store, whose built-in lists name Amazon
+		int ready = 0;
+		NativeAds.Init(() => ready++);
+		NativeAPI.me.isDebug = false;
+		NativeAPI.me.target = NativeAPITarget.Amazon;
+		NativeAds.Init(() => ready++);
+		Harness.Run("frames 5");
+		Assert.Equal(2, ready);
+	}
+
+	[Fact]
 	public void AdXmlTakesTheBestVersionOfThisAppOrTheWildcardAndSkipsUnknownProviders()
 	{
 		List<NativeAdProvider> banners = new List<NativeAdProvider> { NativeAdProvider.StartApp }, inters = new List<NativeAdProvider>();

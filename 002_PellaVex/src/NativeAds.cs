@@ -375,6 +375,7 @@ void Awake()
 		}
 		
 		adsInitialised = 0;
+		adsReady = 0;
 		// The count is set before any provider Init runs because each callback compares adsReady
 		// against it. A callback that fired before counting would compare against a stale total.
 		if (isAdmobUsed == true) {adsInitialised++;}
@@ -424,19 +425,24 @@ void Awake()
 			});
 		}
 
+		// No ad class serves Amazon, so it answers at once as not initialised and the count is
+		// still reached.
+		if (isAmazonUsed == true)
+		{
+			OnProviderReady(NativeAdProvider.Amazon, false);
+		}
 
 		if (adsInitialised == 0)
 		{
 			NativeAPI.LogDebug ("NativeAds.CreateAds: No ads initialised");
+			// No provider will answer, so Ready runs now; otherwise the answer that completes the
+			// count runs it.
+			Ready();
 		}
 		else
 		{
 			NativeAPI.LogDebug ("NativeAds.CreateAds: " + adsInitialised + " ads initialised");
 		}
-		
-		// Ready also runs here without waiting for provider callbacks. Sort and onReady can
-		// therefore run once now and again when OnProviderReady reaches the count.
-		Ready();	
 	}
 
 	private static void OnProviderReady(NativeAdProvider provider, bool success)
