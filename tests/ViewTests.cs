@@ -197,6 +197,14 @@ public class ViewTests
 			Assert.Equal(earth.layers.Find(l => l.caption == d.name).colour, d.GetComponent<MeshRenderer>().material.name);
 		Assert.Equal(1f, discs.Single(d => d.name == earth.layers.Last().caption).localScale.x, 3);
 
+		// The structure built again, as its scene loaded anew, lays out its own discs.
+		GameObject[] first = { BodyStructure.objHidetail, BodyStructure.objLodetail, BodyStructure.me.gameObject };
+		UnityEngine.Object.Instantiate(BodyStructure.me.gameObject);
+		foreach (GameObject old in first)
+			UnityEngine.Object.Destroy(old);
+		Harness.Run("frames 1", "click mnuMain/btnInfo", "frames 20", "click mnuMain/btnStructure", "frames 20");
+		Assert.Equal(earth.layers.Count, BodyStructure.objHidetail.GetComponentsInChildren<MeshRenderer>().Count(r => earth.layers.Exists(l => l.caption == r.name)));
+
 		Harness.Run("click mnuMain/btnInfo", "frames 20");
 		Assert.Contains("mnuInfo/txtText: The Earth is the third planet", Harness.Screen());
 	}

@@ -46,6 +46,9 @@ public class BodyStructure : MonoBehaviour {
         objHidetail.transform.position = Vector3.zero;
         objLodetail.transform.position = Vector3.zero;
 
+        // Discs of an earlier load, destroyed with its scene, are dropped first.
+        objHidetailDiscs.Clear();
+        objLodetailDiscs.Clear();
         // Six discs per set, so a body may have at most seven layers, the core included; more
         // raise an index error in SetBody.
         for (int i = 0; i < 6; i++)
