@@ -133,6 +133,15 @@ public class CommerceTests
 		for (int i = 0; i < 6; i++)
 			NativeAds.ShowInterstitialPeriodic(r => shown.Add(r));
 		Assert.Equal(new[] { true, false, false, false, false, true }, shown);
+
+		// a banner that served and then keeps failing is given up for the next one
+		StartApp();
+		Harness.Run("frames 90");
+		NativeAdAdmobBanner admob = (NativeAdAdmobBanner)NativeAds.bannerQueue.selectedAd;
+		for (int i = 0; i <= NativeAds.maxRetries; i++)
+			admob.banner.OnFailedLoadingAction(admob.banner);
+		Assert.False(admob.isEnabled);
+		Assert.Equal(NativeAdProvider.Millennial, NativeAds.bannerQueue.selectedAd.provider);
 	}
 
 	[Fact]

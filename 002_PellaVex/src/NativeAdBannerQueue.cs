@@ -28,10 +28,10 @@ public class NativeAdBannerQueue
 
     public void Show()
     {
-        if (selectedAd == null)
+        if (selectedAd == null || !selectedAd.isEnabled)
         {
-            // Only the first enabled banner is asked to show; its result comes back through
-            // OnResponseReceived.
+            // Only the first enabled banner is asked to show, also once the banner in use has been
+            // disabled; its result comes back through OnResponseReceived.
             foreach (NativeAdBanner ad in ads)
             {
                 if (ad.isEnabled)
