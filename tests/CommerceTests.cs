@@ -92,8 +92,14 @@ public class CommerceTests
 		Assert.Equal(new[] { NativeAdProvider.Amazon }, banners);
 		Assert.Empty(inters);
 
-		// an unreadable document leaves the lists as they were
-		Assert.True(NativeAds.ParseAds("<apps><app id=\"*\">", banners, inters, true));
+		// this app's entry outranks a wildcard before it (and its versions) and one after it
+		Assert.False(NativeAds.ParseAds("<apps><app id=\"*\"><banner><ad id=\"admob\"/></banner><version id=\"2.0\"><banner><ad id=\"appnext\"/></banner></version></app>" +
+			"<app id=\"" + BundleInfo.bundleIdentifier + "\"><banner><ad id=\"amazon\"/></banner></app><app id=\"*\"><banner><ad id=\"admob\"/></banner></app></apps>", banners, inters, true));
+		Assert.Equal(new[] { NativeAdProvider.Amazon }, banners);
+
+		// an unreadable document, or a version of a single number, leaves the lists as they were
+		Assert.False(NativeAds.ParseAds("<apps><app id=\"*\">", banners, inters, true));
+		Assert.False(NativeAds.ParseAds("<apps><app id=\"*\"><version id=\"3\"/><banner><ad id=\"admob\"/></banner></app></apps>", banners, inters, true));
 		Assert.Equal(new[] { NativeAdProvider.Amazon }, banners);
 	}
 

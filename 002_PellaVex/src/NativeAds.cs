@@ -578,6 +578,9 @@ void Awake()
 		NativeAPI.LogDebug("NativeAds.ParseAds");
 
 		bool valid = true;
+		// The lists as they came, put back when the document cannot be read.
+		List<NativeAdProvider> lastBanners = new List<NativeAdProvider>(bannerPriority);
+		List<NativeAdProvider> lastInterstitials = new List<NativeAdProvider>(interstitialPriority);
 		
 		try
 		{
@@ -596,18 +599,21 @@ void Awake()
 			//specific version
 			XmlNode bestApp = null;
 			string bestVersion = "default";
-			// An app entry matches if its lowercased id is "*" or equals
-			// BundleInfo.bundleIdentifier as-is. The first matching app becomes bestApp, and any
-			// version child from any matching app can replace it.
+			// An app entry matches if its lowercased id is "*" or equals the lowercased
+			// BundleInfo.bundleIdentifier. The first matching app becomes bestApp, and a version
+			// child of a matching app can replace it; this app's own entry replaces a wildcard
+			// found before it, and a wildcard after it is passed over.
+			bool isOwnAppFound = false;
 			foreach (XmlNode appNode in xml.GetElementsByTagName ("app"))
 			{
 				//child nodes, and the best version number match
 				string testVersion = XMLData.ReadString(appNode.Attributes["id"]).ToLower();
+				bool isOwnApp = testVersion == BundleInfo.bundleIdentifier.ToLower();
 				
 				//check if the app is a wild card
-				if ((testVersion == "*") || (testVersion == BundleInfo.bundleIdentifier))
+				if ((testVersion == "*" && !isOwnAppFound) || isOwnApp)
 				{
-					// valid follows the last matching app: true for "*", false for an exact bundle
+					// valid follows the last app used: true for "*", false for an exact bundle
 					// id.
 					valid = testVersion == "*";
 					
@@ -616,10 +622,12 @@ void Awake()
 					bannerPriority.Clear ();
 					interstitialPriority.Clear ();
 
-					if (bestApp == null)
+					if ((bestApp == null) || (isOwnApp && !isOwnAppFound))
 					{
 						bestApp = appNode;
+						bestVersion = "default";
 					}
+					isOwnAppFound = isOwnAppFound || isOwnApp;
 					
 					//go through its children and find the version with the greatest
 					//version match
@@ -693,6 +701,11 @@ void Awake()
 		catch (System.Exception ex)
 		{
 			NativeAPI.LogDebug("NativeAds.ParseAds: Error processing XML " + ex.ToString ());
+			valid = false;
+			bannerPriority.Clear ();
+			bannerPriority.AddRange (lastBanners);
+			interstitialPriority.Clear ();
+			interstitialPriority.AddRange (lastInterstitials);
 		}
 		
 		// Validation mode checks a document without starting any providers.
