@@ -139,6 +139,12 @@ public class CommerceTests
 		for (int i = 0; i < 6; i++)
 			NativeAds.ShowInterstitialPeriodic(r => shown.Add(r));
 		Assert.Equal(new[] { true, false, false, false, false, true }, shown);
+		// with ads off, none shows however often asked
+		NativeAds.SetAdsEnabled(false);
+		shown.Clear();
+		for (int i = 0; i < 6; i++)
+			NativeAds.ShowInterstitialPeriodic(r => shown.Add(r));
+		Assert.Equal(new bool[6], shown);
 
 		// a banner that served and then keeps failing is given up for the next one
 		StartApp();

@@ -805,17 +805,28 @@ void Awake()
 	//force show an interstitial after every X times
 	public static void ShowInterstitialPeriodic(System.Action<bool> onComplete = null)
 	{
-		// isAdsEnabled is not checked in this method. The period comes from
-		// periodicInterstitialPeriod on me.
-		interstitialQueue.ShowPeriodic(me.periodicInterstitialPeriod, onComplete);
+		// The period comes from periodicInterstitialPeriod on me. With ads disabled nothing shows
+		// and onComplete gets false, as in ShowInterstitial.
+		if (NativeAds.isAdsEnabled == true)
+		{
+			interstitialQueue.ShowPeriodic(me.periodicInterstitialPeriod, onComplete);
+		}
+		else if (onComplete != null)
+		{
+			onComplete (false);
+		}
 	}
 
 	public static void ShowInterstitialAtInterval(System.Action<bool> onComplete = null)
 	{
 		if (NativeAds.isAdsEnabled == true)
 		{
-			// When ads are disabled, onComplete is not called here.
 			interstitialQueue.ShowInterstitialAtInterval(onComplete);
+		}
+		else if (onComplete != null)
+		{
+			// When ads are disabled, onComplete gets false at once.
+			onComplete (false);
 		}
 	}
 		
