@@ -412,6 +412,12 @@ public class WindowTests
 			Begin(Harness.dataPath);
 			Assert.Equal(2, NativeAPI.moreApps.apps.Count);
 			Assert.Equal(server.files[MoreAppsPath], File.ReadAllText(cache));
+
+			// Asked again in the same run, the list comes from the same address.
+			File.Delete(cache);
+			NativeAPI.UpdateMoreApps();
+			Harness.Run("frames 2");
+			Assert.True(File.Exists(cache));
 		}
 	}
 

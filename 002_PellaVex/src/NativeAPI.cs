@@ -57,6 +57,7 @@ public class NativeAPI : MonoBehaviour {
 	public static DateTime defaultDate = DateTime.Parse("01 January 1990");
 	
 	private static string urlMoreAppsXML = "http://data.ralvevel.org/moreapps/";
+	private static string urlMoreAppsFile;
 	private static string urlMoreApps = "http://apps.ralvevel.org/apps/?view=";
 	
 	public static string urlSpaceFeedXML 	= "http://apps.ralvevel.org/category/space-exploration/feed/";
@@ -423,14 +424,14 @@ public class NativeAPI : MonoBehaviour {
 			Debug.Log("NativeAPI.UpdateMoreApps: data path = " + pathMoreAppsXML);
 		}
 		
-		// GetJar builds share the Android list. The URL is appended to the static base, so a
-		// second call in one session appends a second file name onto the first.
+		// GetJar builds share the Android list. The list's URL is kept apart from the base, so a
+		// later call, or DownloadMoreAppsXML, starts from the base again.
 		if (me.target == NativeAPITarget.GetJar) {
-			urlMoreAppsXML = urlMoreAppsXML + NativeAPITarget.Android.ToString().ToLower() + ".xml";
+			urlMoreAppsFile = urlMoreAppsXML + NativeAPITarget.Android.ToString().ToLower() + ".xml";
 		}else{
-			urlMoreAppsXML = urlMoreAppsXML + me.target.ToString().ToLower() + ".xml";
+			urlMoreAppsFile = urlMoreAppsXML + me.target.ToString().ToLower() + ".xml";
 		}
-		LogDebug("UpdateMoreApps: " + urlMoreAppsXML);
+		LogDebug("UpdateMoreApps: " + urlMoreAppsFile);
 		
 		// Cleared first so a cache that fails to parse leaves moreApps null rather than keeping
 		// data from an earlier load.
@@ -464,8 +465,8 @@ public class NativeAPI : MonoBehaviour {
 	}
 
 	public static IEnumerator DownloadMoreApps () {
-		LogDebug("NativeAPI.DownloadMoreApps: Downloading " + pathMoreAppsXML + " from " + urlMoreAppsXML);
-		using (WWW www = new WWW(urlMoreAppsXML)) {
+		LogDebug("NativeAPI.DownloadMoreApps: Downloading " + pathMoreAppsXML + " from " + urlMoreAppsFile);
+		using (WWW www = new WWW(urlMoreAppsFile)) {
 			yield return www;
 			// A zero-byte reply neither replaces the list nor overwrites the cached file.
 			if (www.isDone && string.IsNullOrEmpty(www.error)) {
