@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -33,10 +34,12 @@ public class WindowTests
 	}
 
 	// Start-up to the main screen: optionally with the unlock bought, the language picked on the
-	// first run and the news window closed.
-	static string Begin(string path = null, bool unlocked = false, string language = "EN")
+	// first run and the news window closed; the main scene loads under the given device culture.
+	static string Begin(string path = null, bool unlocked = false, string language = "EN", CultureInfo culture = null)
 	{
 		Harness.Start("app", path);
+		if (culture != null)
+			CultureInfo.CurrentCulture = culture;
 		// The first frame loads the main scene; billing reads the store in the next.
 		string log = Harness.Run("frames 1");
 		if (unlocked)
@@ -159,6 +162,40 @@ public class WindowTests
 		Harness.Run("press mnuCalendar/btnDaySub", "frames 4", "release mnuCalendar/btnDaySub");
 		Assert.Equal(new DateTime(2049, 12, 31), mnuCalendar.me.calDate);
 		Assert.Equal("2049", mnuCalendar.me.lblYear.Text);
+	}
+
+	// A device culture with German month names and a decimal comma.
+	static CultureInfo German()
+	{
+		CultureInfo c = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		c.DateTimeFormat.MonthNames = c.DateTimeFormat.MonthGenitiveNames = new[] { "Januar", "Februar", "März", "April", "Mai", "Juni", "Juli",
+			"August", "September", "Oktober", "November", "Dezember", "" };
+		c.DateTimeFormat.AbbreviatedMonthNames = c.DateTimeFormat.AbbreviatedMonthGenitiveNames = new[] { "Jan", "Feb", "Mär", "Apr", "Mai",
+			"Jun", "Jul", "Aug", "Sep", "Okt", "Nov", "Dez", "" };
+		c.NumberFormat.NumberDecimalSeparator = ",";
+		c.NumberFormat.NumberGroupSeparator = ".";
+		return c;
+	}
+
+	[Fact]
+	public void AGermanDeviceReadsTheSameDataAndMonthNames()
+	{
+		CultureInfo device = CultureInfo.CurrentCulture;
+		try
+		{
+			Begin(null, true, "EN", German());
+			Assert.Equal(1.00000261f, SolarManager.FindBody("earth").orbit.a, 6);
+			Harness.Run("click mnuMain/btnSpeed");
+			DateTime d = SolarManager.simDate;
+			Assert.Equal(d.Day + " " + Language.Get(d.ToString("MMMM", CultureInfo.InvariantCulture).ToLower()) + " " + d.Year, mnuSpeed.me.txtDate.Text);
+			Harness.Run("click mnuSpeed/btnCalendar");
+			d = mnuCalendar.me.calDate;
+			Assert.Equal(Language.Get(d.ToString("MMMM", CultureInfo.InvariantCulture).ToLower()), mnuCalendar.me.lblMonth.Text);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = device;
+		}
 	}
 
 	[Fact]

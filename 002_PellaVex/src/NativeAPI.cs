@@ -54,7 +54,7 @@ public class NativeAPI : MonoBehaviour {
 	
 	private static bool hasAnalytics = false;
 	
-	public static DateTime defaultDate = DateTime.Parse("01 January 1990");
+	public static DateTime defaultDate = new DateTime(1990, 1, 1);
 	
 	private static string urlMoreAppsXML = "http://data.ralvevel.org/moreapps/";
 	private static string urlMoreAppsFile;

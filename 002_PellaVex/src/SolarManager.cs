@@ -30,7 +30,7 @@ public class SolarManager : MonoBehaviour
 	[HideInInspector]
 	public List<GameObject> planetObjs = new List<GameObject>();
 	
-	private static DateTime _simDate = DateTime.Parse("31 Dec 1999");
+	private static DateTime _simDate = new DateTime(1999, 12, 31);
 	public static DateTime simDate { 
 		get{ return _simDate; }
 		set {

@@ -66,9 +66,8 @@ public class XMLData
         
         try
         {            
-            // Parsing uses the current culture, so a decimal comma or point depends on the
-            // machine.
-            return float.Parse(attrib.Value);
+            // The data is written with a decimal point, whatever the device's culture.
+            return float.Parse(attrib.Value, System.Globalization.CultureInfo.InvariantCulture);
         }
         catch(Exception ex)
         {            
@@ -126,9 +125,9 @@ public class XMLData
             // yields 1, 2 and 3. Fewer than three parts throw and fall back to zero. Extra parts
             // are ignored.
             string[] segs = attrib.Value.Substring(1,attrib.Value.Length-2).Split(','); 
-            float x = float.Parse(segs[0]);
-            float y = float.Parse(segs[1]);
-            float z = float.Parse(segs[2]);
+            float x = float.Parse(segs[0], System.Globalization.CultureInfo.InvariantCulture);
+            float y = float.Parse(segs[1], System.Globalization.CultureInfo.InvariantCulture);
+            float z = float.Parse(segs[2], System.Globalization.CultureInfo.InvariantCulture);
             Vector3 result = new Vector3(x,y,z);
             return result;
         }
@@ -151,8 +150,8 @@ public class XMLData
             // Same bracket stripping as ReadVector3; a value of one character makes Substring
             // throw, which returns zero.
             string[] segs = attrib.Value.Substring(1,attrib.Value.Length-2).Split(','); 
-            float x = float.Parse(segs[0]);
-            float y = float.Parse(segs[1]);            
+            float x = float.Parse(segs[0], System.Globalization.CultureInfo.InvariantCulture);
+            float y = float.Parse(segs[1], System.Globalization.CultureInfo.InvariantCulture);            
             Vector2 result = new Vector2(x,y);
             return result;
         }

@@ -385,11 +385,11 @@ public class mnuCalendar : CustomWindow
         // on the last day, and going above it stops there.
         if (calDate.Year < 1950)
         {
-            calDate = DateTime.Parse("01 Jan 2050");
+            calDate = new DateTime(2050, 1, 1);
         }
         if (calDate.Year > 2049)
         {
-            calDate = DateTime.Parse("31 Dec 2049");
+            calDate = new DateTime(2049, 12, 31);
         }
         UpdateDate();
     }
@@ -397,8 +397,8 @@ public class mnuCalendar : CustomWindow
     static public void UpdateDate()
     {
         me.lblYear.Text = me.calDate.Year.ToString();
-        // The lookup key is the month name in the current culture, in lower case.
-        me.lblMonth.Text = Language.Get(me.calDate.ToString("MMMM").ToLower());
+        // The lookup key is the English month name in lower case, whatever the device's culture.
+        me.lblMonth.Text = Language.Get(me.calDate.ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture).ToLower());
         me.lblDay.Text = me.calDate.Day.ToString();
     }
 

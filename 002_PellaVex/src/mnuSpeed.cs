@@ -217,9 +217,9 @@ public class mnuSpeed : CustomWindow
 	{
 		// decompose the simulation date
 		string year = SolarManager.simDate.Year.ToString();
-		// The month key is the lowercased full month name from the current culture, e.g. "january"
-		// under an English culture.
-		string month = Language.Get(SolarManager.simDate.ToString("MMMM").ToLower());
+		// The month key is the lowercased full English month name, e.g. "january", whatever the
+		// device's culture.
+		string month = Language.Get(SolarManager.simDate.ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture).ToLower());
 		string day = SolarManager.simDate.Day.ToString();
 		
 		// update the data and hour displays
