@@ -49,10 +49,9 @@ public abstract class NativeAdBanner {
 
 	public virtual void Hide () {
 		NativeAPI.LogDebug ("NativeAdBanner.Hide (" + provider.ToString() + ")");
-		if (isShowing) {
-			_Hide ();
-			isShowing = false;
-		}
+		// Also before the network reports a load, since _Show has already asked it to show.
+		_Hide ();
+		isShowing = false;
 	}
 
 	public void OnAdLoaded () {
