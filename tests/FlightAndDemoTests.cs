@@ -220,6 +220,8 @@ public class FlightAndDemoTests
 		Assert.Equal(8 + 34 / 60.0 + 57.0896 / 3600, UraniaTime.ConvTimeToDec(UraniaTime.CalcGSTFromZT(ut.AddHours(2), 2)), 4);
 		Assert.Equal(3 + 34 / 60.0 + 57.0896 / 3600, UraniaTime.ConvTimeToDec(UraniaTime.CalcLSTFromZT(ut.AddHours(-5), -75, -5)), 4);
 		Assert.Equal(19.35, UraniaTime.ConvTimeToDec(UraniaTime.CalcUTFromLST(UraniaTime.CalcLSTFromUT(ut, 0), ut, 0)), 4);
+		// a GST below that of 0h UT falls later on the same day (check value: 1980-04-22)
+		Assert.Equal(new DateTime(1980, 4, 22, 14, 36, 51, 670), UraniaTime.CalcUTFromGST(new DateTime(1, 1, 1, 4, 40, 5, 230), new DateTime(1980, 4, 22)), TimeSpan.FromSeconds(1));
 
 		// Julian day and back, with the calendar switch and a zone
 		Assert.Equal(2299160.5, UraniaTime.GetJulianDay(new DateTime(1582, 10, 15), 0));
@@ -233,7 +235,7 @@ public class FlightAndDemoTests
 		Assert.Equal(1, UraniaTime.GetDayOfYear(new DateTime(2000, 1, 1, 15, 0, 0)));
 		Assert.Equal(366, UraniaTime.GetDayOfYear(new DateTime(2000, 12, 31)));
 		Assert.Equal(6, UraniaTime.GetDayOfWeek(new DateTime(2000, 1, 1)));
-		Assert.Equal(1, UraniaTime.GetDayOfWeek(new DateTime(2026, 12, 14)));
+		Assert.Equal(1, UraniaTime.GetDayOfWeek(new DateTime(2026, 12, 14, 18, 0, 0)));
 
 		Assert.True(UraniaTime.IsLeapYear(1900, 0) && !UraniaTime.IsLeapYear(1900, 1) && UraniaTime.IsLeapYear(2000, 1) && !UraniaTime.IsLeapYear(2023, 0));
 		Assert.Equal(new[] { 31, 28, 30, 0 }, new[] { 1, 2, 11, 13 }.Select(UraniaTime.DaysInMonth));

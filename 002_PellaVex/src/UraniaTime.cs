@@ -112,7 +112,7 @@ public class UraniaTime {
 
 		Double dTime, dJD, T0, dT, fMillSec;
 		DateTime dDate;
-		bool bAddDay = false, bSubtractDay = false;
+		bool bAddDay = false;
 
 		// Sidereal time at 0h UT of dCalDate; the time of day in dCalDate is ignored.
 		dJD = GetJulianDay(dCalDate.Date, 0);
@@ -126,15 +126,14 @@ public class UraniaTime {
 		dDate = dGSTDate;
 		dTime = ConvTimeToDec(dDate) - dTime;
 
-		// These flags record that the difference left 0..24 and move the result one day later or
-		// earlier after scaling.
+		// A difference above 24 moves the result one day later after scaling; one below 0 is
+		// wrapped, as that time falls later on the same calendar day.
 		while (dTime > 24) {
 			dTime -= 24;
 			bAddDay = true;
 		}
 		while (dTime < 0) {
 			dTime += 24;
-			bSubtractDay = true;
 		}
 		// Converts sidereal hours to mean solar hours; e.g. 12 sidereal hours are about 11.967 UT
 		// hours.
@@ -145,8 +144,6 @@ public class UraniaTime {
 
 		if (bAddDay)
 			dDate = dDate.AddDays(1);
-		if (bSubtractDay)
-			dDate = dDate.Subtract(new TimeSpan(1, 0, 0, 0, 0));
 		return dDate;
 	}
 	public static DateTime CalcUTFromGSTMod(DateTime dGSTDate, DateTime dCalDate) {
@@ -154,7 +151,7 @@ public class UraniaTime {
 
 		double dTime, dJD, T0, dT, fMillSec;
 		DateTime dDate;
-		bool bAddDay = false, bSubtractDay = false;
+		bool bAddDay = false;
 
 		dJD = GetJulianDay(dCalDate.Date, 0);
 		dT = dJD - 2451545.0D;
@@ -173,7 +170,6 @@ public class UraniaTime {
 		while (dTime < 0)
 		{
 			dTime += 24;
-			bSubtractDay = true;
 		}
 
 		// Differs from CalcUTFromGST only here: the difference is not scaled from sidereal to
@@ -185,8 +181,6 @@ public class UraniaTime {
 
 		if (bAddDay)
 			dDate = dDate.AddDays(1);
-		if (bSubtractDay)
-			dDate = dDate.Subtract(new TimeSpan(1, 0, 0, 0, 0));
 		return dDate;
 	}
 	public static DateTime CalcGSTFromUT(DateTime dDate) {
@@ -423,9 +417,9 @@ public class UraniaTime {
 		double fNumDays = 0;
 		int iDay = -1;
 
-		// JD + 1.5 rounded, mod 7, gives 0 for Sunday; assumes a date that doesn't make the JD
-		// negative.
-		fNumDays = GetJulianDay(dDate, 0);
+		// JD at midnight + 1.5, mod 7, gives 0 for Sunday; the time of day is left out, so an
+		// afternoon stays on its day. Assumes a date that doesn't make the JD negative.
+		fNumDays = GetJulianDay(dDate.Date, 0);
 		fNumDays += 1.5D;
 		iDay = (int)Math.Round(fNumDays) % 7;
 
