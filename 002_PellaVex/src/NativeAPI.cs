@@ -527,6 +527,7 @@ public class NativeAPI : MonoBehaviour {
 				Texture2D texture = new Texture2D(4, 4, TextureFormat.ARGB32, false);
 				www.LoadImageIntoTexture(texture);
 				File.WriteAllBytes(path, texture.EncodeToPNG());
+				Destroy(texture);
 			}
 		}
 	}

@@ -19,7 +19,7 @@ public class NativeAdAdmobBanner : NativeAdBanner
         catch (Exception e)
         {
             Debug.LogError("NativeAdAdmobBanner.Create: " + e.ToString());
-            isEnabled = false;
+            this.isEnabled = false;
         }
     }
 

@@ -30,7 +30,7 @@ public class NativeAdAdmobInterstitial : NativeAdInterstitial
         catch (Exception e)
         {
             Debug.LogError("NativeAdAdmobInterstitial.Create: " + e.ToString());
-            isEnabled = false;
+            this.isEnabled = false;
         }
     }
 

@@ -19,7 +19,7 @@ public class NativeAdMillennialBanner : NativeAdBanner {
 			}
 		} catch (Exception e) {
 			Debug.LogError ("NativeAdMillennialBanner.Create: " + e.ToString ());
-			isEnabled = false;
+			this.isEnabled = false;
 		}
 	}
 	

@@ -20,7 +20,7 @@ public class NativeAdMillennialInterstitial : NativeAdInterstitial {
 			}
 		} catch (Exception e) {
 			Debug.LogError ("MillennialWrapper.Create: " + e.ToString ());
-			isEnabled = false;
+			this.isEnabled = false;
 		}
 	}
 

@@ -311,11 +311,11 @@ public class UIManager : MonoBehaviour {
 	}
 	/// <summary>
 	/// Averages the instantaneous rate, timeScale/deltaTime, over about 0.5 s. Example: 30 frames
-	/// at 1/60 s each give an accumulator of 1800, so 1800/30 shows "60 FPS". Under pause or slow
-	/// motion, timeScale lowers the shown value.
+	/// at 1/60 s each give an accumulator of 1800, so 1800/30 shows "60 FPS". Under slow motion,
+	/// timeScale lowers the shown value; paused frames (deltaTime 0) are left out.
 	/// </summary>
 	private static void UpdateFPS() {
-		if (PellaVex.Settings.me.showFPS) {
+		if (PellaVex.Settings.me.showFPS && Time.deltaTime > 0) {
 			fpsTimeLeft -= Time.deltaTime;
 			fpsAccum += Time.timeScale/Time.deltaTime;
 			++fpsFrames;
