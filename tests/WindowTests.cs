@@ -170,8 +170,6 @@ public class WindowTests
 		CultureInfo c = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		c.DateTimeFormat.MonthNames = c.DateTimeFormat.MonthGenitiveNames = new[] { "Januar", "Februar", "März", "April", "Mai", "Juni", "Juli",
 			"August", "September", "Oktober", "November", "Dezember", "" };
-		c.DateTimeFormat.AbbreviatedMonthNames = c.DateTimeFormat.AbbreviatedMonthGenitiveNames = new[] { "Jan", "Feb", "Mär", "Apr", "Mai",
-			"Jun", "Jul", "Aug", "Sep", "Okt", "Nov", "Dez", "" };
 		c.NumberFormat.NumberDecimalSeparator = ",";
 		c.NumberFormat.NumberGroupSeparator = ".";
 		return c;
