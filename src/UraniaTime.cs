@@ -30,7 +30,7 @@ public class UraniaTime {
 
 		// Only TimeOfDay of the offset is used, so offsets of 24 hours or more (longitude beyond
 		// ±360) wrap and lose whole days.
-		DateTime dDateT = ConvLongTUraniaTime(fLong, out bAdd);
+		DateTime dDateT = ConvLongToTime(fLong, out bAdd);
 		// East longitude (bAdd true) is ahead of Greenwich; e.g. 15 degrees east adds 60 minutes.
 		if (bAdd)
 			dDate = dDate.Add(dDateT.TimeOfDay);
@@ -46,7 +46,7 @@ public class UraniaTime {
 		// compute the universal time from the local mean time and longitude
 		bool bAdd = false;
 
-		DateTime dDateT = ConvLongTUraniaTime(fLong, out bAdd);
+		DateTime dDateT = ConvLongToTime(fLong, out bAdd);
 		// Reverses CalcLMTFromUT: east longitude is subtracted here.
 		if (bAdd)
 			dDate = dDate.Subtract(dDateT.TimeOfDay);
@@ -57,27 +57,23 @@ public class UraniaTime {
 	public static DateTime CalcLSTFromUT(DateTime dDate, Double fLong) {
 		// compute the local sidereal time from Universal time and longitude --> returns time (24 format)
 		Double dTime, dTimeOut;
-		DateTime dDateT, dTimeT;
 		bool bAdd = false;
 
 		// The GST result carries only a time of day on the default date, so only its decimal hours
 		// are meaningful.
 		dTime = ConvTimeToDec(CalcGSTFromUT(dDate));
-		Double dLongTime = ConvTimeToDec(ConvLongTUraniaTime(fLong, out bAdd));
+		Double dLongTime = ConvTimeToDec(ConvLongToTime(fLong, out bAdd));
 		if (bAdd)
 			dTimeOut = dTime + dLongTime;
 		else
 			dTimeOut = dTime - dLongTime;
-		// Wraps into 0..24; exactly 24.0 is left as is, and ConvDecTUraniaTime turns it into
+		// Wraps into 0..24; exactly 24.0 is left as is, and ConvDecToTime turns it into
 		// midnight of the next default day.
 		while (dTimeOut > 24.0D)
 			dTimeOut -= 24.0D;
 		while (dTimeOut < 0.0D)
 			dTimeOut += 24.0D;
-		dTimeT = ConvDecTUraniaTime(dTimeOut);
-
-		dDateT = dTimeT;
-		return dDateT;
+		return ConvDecToTime(dTimeOut);
 	}
 	public static DateTime CalcLSTFromZT(DateTime dDate, Double fLong, int iZone) {
 		// computes the local sidereal time from Zone time and longitude
@@ -91,26 +87,22 @@ public class UraniaTime {
 		// compute the Universal time from the local sidereal time and longitude
 
 		Double dTime;
-		DateTime dDateT, dDateT2, dTimeT;
 		bool bAdd = false;
 
 		dTime = ConvTimeToDec(CalcUTFromGST(dDate, dCalDate));
-		Double dLongTime = ConvTimeToDec(ConvLongTUraniaTime(fLong, out bAdd));
+		Double dLongTime = ConvTimeToDec(ConvLongToTime(fLong, out bAdd));
 		if (bAdd)
 			dTime -= dLongTime;
 		else
 			dTime += dLongTime;
 
 		dTime = Trig.PutIn24Hour(dTime);
-		dTimeT = ConvDecTUraniaTime(dTime);
-
-		dDateT = dTimeT;
-		return dDateT;
+		return ConvDecToTime(dTime);
 	}
 	public static DateTime CalcUTFromGST(DateTime dGSTDate, DateTime dCalDate) {
 		// compute the Universal Time from the Greenwich sidereal time
 
-		Double dTime, dJD, T0, dT, fMillSec;
+		Double dTime, dJD, T0, dT;
 		DateTime dDate;
 		bool bAddDay = false;
 
@@ -140,7 +132,6 @@ public class UraniaTime {
 		dTime *= 0.9972695663D;
 		dDate = dCalDate.Date;
 		dDate = dDate.AddHours(dTime);
-		fMillSec = dDate.Millisecond;
 
 		if (bAddDay)
 			dDate = dDate.AddDays(1);
@@ -149,7 +140,7 @@ public class UraniaTime {
 	public static DateTime CalcUTFromGSTMod(DateTime dGSTDate, DateTime dCalDate) {
 		// compute the Universal Time from the Greenwich sidereal time
 
-		double dTime, dJD, T0, dT, fMillSec;
+		double dTime, dJD, T0, dT;
 		DateTime dDate;
 		bool bAddDay = false;
 
@@ -174,10 +165,8 @@ public class UraniaTime {
 
 		// Differs from CalcUTFromGST only here: the difference is not scaled from sidereal to
 		// solar hours.
-		dTime *= 1.0D;
 		dDate = dCalDate.Date;
 		dDate = dDate.AddHours(dTime);
-		fMillSec = dDate.Millisecond;
 
 		if (bAddDay)
 			dDate = dDate.AddDays(1);
@@ -193,7 +182,6 @@ public class UraniaTime {
 		dTime = 6.697374558 + (2400.051336 * dT) + (0.000025862 * dT * dT);
 		dTime = Trig.PutIn24Hour(dTime);
 
-		DateTime dDateT;
 		double dTimeT;
 
 		dTimeT = ConvTimeToDec(dDate);
@@ -207,15 +195,13 @@ public class UraniaTime {
 		// non-negative.
 		while (dTime2 > 24.0D)
 			dTime2 -= 24.0D;
-		dDateT = ConvDecTUraniaTime(dTime2);
-
-		return dDateT;
+		return ConvDecToTime(dTime2);
 	}
 	public static DateTime CalcGSTFromZT(DateTime dDate, int iZone) {
 		// computes the Greenwich Sidereal time from Zone time
 		return CalcGSTFromUT(CalcUTFromZT(dDate, iZone));
 	}
-	public static DateTime ConvLongTUraniaTime(Double fLong, out bool bAdd) {
+	public static DateTime ConvLongToTime(Double fLong, out bool bAdd) {
 		// convert longitude to a time offset (4 minutes per degree of longitude)
 		Double fMins;
 		DateTime dDateT;
@@ -322,7 +308,7 @@ public class UraniaTime {
 			B = (int)Math.Floor(C - 4715.0D);
 
 		// DateTime cannot hold years below 1, so earlier Julian days throw here.
-		dDate = new DateTime(B, (int)Math.Floor((Double)M), D, H, F, G);
+		dDate = new DateTime(B, M, D, H, F, G);
 
 		dDate = CalcZTFromUT(dDate, iZone);
 
@@ -336,7 +322,7 @@ public class UraniaTime {
 
 		return dTime;
 	}
-	public static DateTime ConvDecTUraniaTime(Double fTime) {
+	public static DateTime ConvDecToTime(Double fTime) {
 		// convert decimalized time to DataTime Time
 		DateTime dDate;
 
@@ -399,10 +385,7 @@ public class UraniaTime {
 	public static long GetDayOfYear(DateTime dDate) {
 		// Returns what day in the year the DateTime date is
 		DateTime dDateYear = new DateTime(dDate.Year, 1, 1);
-		long i = 0;
-
-		i = GetDaysBetween(dDate, dDateYear) + 1;
-		return i;
+		return GetDaysBetween(dDate, dDateYear) + 1;
 	}
 	public static int GetDayOfWeek(DateTime dDate) {
 		// returns the day of the week
