@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -169,22 +168,22 @@ public class EasyAmazonAdsUIManagerJS : MonoBehaviour
 
 	public virtual void OnInit(string version)
 	{
-		SetMessage(RuntimeServices.op_Addition("Amazon Ads API ready: ", version));
+		SetMessage("Amazon Ads API ready: " + version);
 	}
 
 	public virtual void OnFailedToInit(string error)
 	{
-		SetMessage(RuntimeServices.op_Addition("Amazon Ads API failed to initialise: ", error));
+		SetMessage("Amazon Ads API failed to initialise: " + error);
 	}
 
 	public virtual void OnBannerLoaded(AmazonAdProperties props)
 	{
-		SetMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Banner successfully loaded\n", "  adType: "), props.adType.ToString()), "\n"), "  canExpand: "), props.canExpand.ToString()), "\n"), "  canPlayAudio: "), props.canPlayAudio.ToString()), "\n"), "  canPlayVideo: "), props.canPlayVideo.ToString()), "\n"));
+		SetMessage("Banner successfully loaded\n  adType: " + props.adType + "\n  canExpand: " + props.canExpand + "\n  canPlayAudio: " + props.canPlayAudio + "\n  canPlayVideo: " + props.canPlayVideo + "\n");
 	}
 
 	public virtual void OnBannerFailedToLoad(string code, string msg)
 	{
-		SetMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Banner failed to load: ", code), " "), msg));
+		SetMessage("Banner failed to load: " + code + " " + msg);
 	}
 
 	public virtual void OnBannerExpanded()
@@ -202,13 +201,13 @@ public class EasyAmazonAdsUIManagerJS : MonoBehaviour
 		// Readiness is cleared on failure and on dismissal, and set only on load, which keeps the
 		// show button disabled until a fresh interstitial arrives.
 		isInterstitialReady = false;
-		SetMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Interstitial failed to load:: ", code), " "), msg));
+		SetMessage("Interstitial failed to load:: " + code + " " + msg);
 	}
 
 	public virtual void OnInterstitialLoaded(AmazonAdProperties props)
 	{
 		isInterstitialReady = true;
-		SetMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Interstitial successfully loaded\n", "  adType: "), props.adType.ToString()), "\n"), "  canExpand: "), props.canExpand.ToString()), "\n"), "  canPlayAudio: "), props.canPlayAudio.ToString()), "\n"), "  canPlayVideo: "), props.canPlayVideo.ToString()), "\n"));
+		SetMessage("Interstitial successfully loaded\n  adType: " + props.adType + "\n  canExpand: " + props.canExpand + "\n  canPlayAudio: " + props.canPlayAudio + "\n  canPlayVideo: " + props.canPlayVideo + "\n");
 	}
 
 	public virtual void OnInterstitialDismissed()
