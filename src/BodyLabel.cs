@@ -33,8 +33,8 @@ public class BodyLabel : MonoBehaviour {
 
         // Sizes scale with screen height against a 768 pixel reference, e.g. at 1536 pixels the
         // icon radius is 8 and the font size 64.
-        iconRadius = (float)Screen.height / 768.0f * 4.0f;
-        text.fontSize = (int)((float)Screen.height / 768.0f * 32.0f);
+        iconRadius = Screen.height / 768.0f * 4.0f;
+        text.fontSize = (int)(Screen.height / 768.0f * 32.0f);
     }
 
     public void InitPlanet(GameObject target, string caption, Color colour)

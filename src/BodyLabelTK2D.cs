@@ -26,7 +26,7 @@ public class BodyLabelTK2D : MonoBehaviour {
             + (1 << LayerMask.NameToLayer("SolarSystemLit"));
 
         // Aspect ratio, used to map viewport x onto a GUI space spanning -width to +width.
-        width = (float)Screen.width / (float)Screen.height;
+        width = (float)Screen.width / Screen.height;
 
         gameObject.layer = LayerMask.NameToLayer("GUI");
 
@@ -76,8 +76,7 @@ public class BodyLabelTK2D : MonoBehaviour {
         // both caption and icon.
         if (Physics.Raycast(ray, out hitInfo, 100000, mask))
         {
-            bool isTarget = true;
-            isTarget = target.gameObject.Equals(hitInfo.collider.gameObject);
+            bool isTarget = target.gameObject.Equals(hitInfo.collider.gameObject);
             text.gameObject.SetActive(isTarget && isLabelVisible);
             icon.gameObject.SetActive(isTarget && isIconVisible);
         }

@@ -29,7 +29,7 @@ public class EasyAmazonAdsUIManagerJS : MonoBehaviour
 		// Height and width come from the screen at Start, so the window does not follow later
 		// resolution or orientation changes; CenterRect then overwrites x and y, discarding the
 		// given y.
-		centered = CenterRect(new Rect(0, Screen.height * 0.8f, (float)Screen.width, Screen.height * 0.8f));
+		centered = CenterRect(new Rect(0, Screen.height * 0.8f, Screen.width, Screen.height * 0.8f));
 	}
 
 	public virtual Rect CenterRect(Rect rect)

@@ -289,30 +289,30 @@ public class NativeAPI : MonoBehaviour {
 		string link = string.Empty;
 		switch (me.target) {
 			case NativeAPITarget.GooglePlay:
-				link = string.Format("{0}", me.urlAppGooglePlay);
+				link = me.urlAppGooglePlay;
 			break;
 			case NativeAPITarget.Amazon:
-				link = string.Format("{0}", me.urlAppAmazon);
+				link = me.urlAppAmazon;
 			break;
 			case NativeAPITarget.iOS:
-				link = string.Format("{0}", me.urlAppIOS);
+				link = me.urlAppIOS;
 			break;
 			case NativeAPITarget.SlideMe:
-				link = string.Format("{0}", me.urlAppSlideMe);
+				link = me.urlAppSlideMe;
 			break;
 			case NativeAPITarget.GetJar:
-				link = string.Format("{0}", me.urlAppGetJar);
+				link = me.urlAppGetJar;
 			break;
 			case NativeAPITarget.Mobango:
-				link = string.Format("{0}", me.urlAppMobango);
+				link = me.urlAppMobango;
 			break;
 			
 			case NativeAPITarget.Android:
-				link = string.Format("{0}", me.urlAndroid);
+				link = me.urlAndroid;
 			break;
 			
 			default:
-				link = string.Format("{0}", me.urlAppHomePage);
+				link = me.urlAppHomePage;
 			break;
 		}
 		// The store link goes on its own line after the message.

@@ -158,7 +158,7 @@ public class NativeAdInterstitialQueue {
 	/// </summary>
 	static float lastShowedTime = 0;
 	public void ShowInterstitialAtInterval (Action<bool> onComplete) {
-		NativeAPI.LogDebug ("NativeAdInterstitialQueue.ShowInterstitialAtInterval: " + ((float)(Time.time - lastShowedTime)).ToString());
+		NativeAPI.LogDebug ("NativeAdInterstitialQueue.ShowInterstitialAtInterval: " + (Time.time - lastShowedTime).ToString());
 		// Seconds of Time.time; the gap must strictly exceed the interval.
 		if (Time.time - lastShowedTime > NativeAds.me.autoShowInterstitialInterval || lastShowedTime == 0) {
 			NativeAPI.LogDebug ("NativeAdInterstitialQueue.ShowInterstitialAtInterval: showing now");

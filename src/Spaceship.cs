@@ -16,7 +16,7 @@ public class Spaceship : MonoBehaviour {
 	private static Vector3 prevPos = Vector3.zero;
 	void Awake(){
 		me = this;
-		body = GetComponent<Rigidbody>() as Rigidbody;
+		body = GetComponent<Rigidbody>();
 		gameObject.SetActive(false);
 	}
 	public static void DoUpdate(){

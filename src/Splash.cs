@@ -20,7 +20,7 @@ public class Splash : MonoBehaviour
         // Stretches only the width, by design aspect over window aspect: a 1280x720 image on a 4:3
         // window scales x by 1.778/1.333, about 1.33.
         float targetAspect = (me.SplashWidth / me.SplashHeight);
-        float windowAspect = ((float)Screen.width / (float)Screen.height);
+        float windowAspect = ((float)Screen.width / Screen.height);
 
         Vector3 scale = splash.transform.localScale;
         scale.x *= targetAspect / windowAspect;

@@ -160,9 +160,9 @@ public class UIManager : MonoBehaviour {
 
         byte[] rbg = BitConverter.GetBytes(int.Parse(code.Replace("#", string.Empty), System.Globalization.NumberStyles.HexNumber));
         return new Color(
-            (float)rbg[2] / 255f,
-            (float)rbg[1] / 255f,
-            (float)rbg[0] / 255f,
+            rbg[2] / 255f,
+            rbg[1] / 255f,
+            rbg[0] / 255f,
             1f);
     }
 	/// <summary>

@@ -27,7 +27,7 @@ public class XMLData
             return Color.white;
         }
         // Parse errors from a malformed colour are not caught and reach the caller.
-        return ParseColour(attrib.Value.ToString());
+        return ParseColour(attrib.Value);
     }
  
     public static string ReadString(XmlAttribute attrib)
@@ -128,8 +128,7 @@ public class XMLData
             float x = float.Parse(segs[0], System.Globalization.CultureInfo.InvariantCulture);
             float y = float.Parse(segs[1], System.Globalization.CultureInfo.InvariantCulture);
             float z = float.Parse(segs[2], System.Globalization.CultureInfo.InvariantCulture);
-            Vector3 result = new Vector3(x,y,z);
-            return result;
+            return new Vector3(x,y,z);
         }
         catch (Exception ex)
         {            
@@ -152,8 +151,7 @@ public class XMLData
             string[] segs = attrib.Value.Substring(1,attrib.Value.Length-2).Split(','); 
             float x = float.Parse(segs[0], System.Globalization.CultureInfo.InvariantCulture);
             float y = float.Parse(segs[1], System.Globalization.CultureInfo.InvariantCulture);            
-            Vector2 result = new Vector2(x,y);
-            return result;
+            return new Vector2(x,y);
         }
         catch (Exception ex)
         {

@@ -214,12 +214,11 @@ namespace PellaVex
 			TextAsset resource = Resources.Load<TextAsset>("wikipedia/wikipedia" + me.language.ToUpper() );
 			XmlDocument xml = new XmlDocument();
 			xml.LoadXml( resource.text );
-			XmlNode root;
 			// Uses the last top-level node as the root, so a trailing comment after the root
 			// element would break the lookup.
-			root = xml.LastChild;
+			XmlNode root = xml.LastChild;
 			foreach( XmlNode xmlNode in root.ChildNodes )
-				me.wikipedia.Add( xmlNode.Attributes["key"].Value.ToString(), new WikipediaEntry( xmlNode.Attributes["url"].Value.ToString(), xmlNode.InnerText ) );
+				me.wikipedia.Add( xmlNode.Attributes["key"].Value, new WikipediaEntry( xmlNode.Attributes["url"].Value, xmlNode.InnerText ) );
 		}
 	}
 }
