@@ -10,7 +10,7 @@ public class HolidayManager : MonoBehaviour {
     public static Vector3 defaultScale = new Vector3(0.15f, 0.15f, 0.15f);
     public static Vector3 defaultPos = new Vector3(0, 0, -2.35f);
     public static Vector3 defaultRot = new Vector3(0, -90f, 0);
-    public static Vector3 flightRot = new Vector3(0, 0, 0);
+    public static Vector3 flightRot = Vector3.zero;
 
     public void Awake() {
         me = this;
@@ -74,7 +74,7 @@ public class HolidayManager : MonoBehaviour {
 
     void LateUpdate() {
         if (_show && !_flightMode)
-            transform.Rotate((new Vector3(0, 1, 0)) * Time.deltaTime * 20f);
+            transform.Rotate(Vector3.up * Time.deltaTime * 20f);
     }
 
     void UpdateState() {

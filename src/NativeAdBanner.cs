@@ -15,7 +15,7 @@ public abstract class NativeAdBanner {
 	public NativeAdBannerQueue queue;
 
 	public string name = string.Empty;
-	public int priority = 99;
+	public int priority = NativeAds.maxPriority;
 	public bool isEnabled = true;
 
 	public Action onLoaded;

@@ -11,7 +11,7 @@ public abstract class NativeAdInterstitial {
 	public NativeAdInterstitialQueue queue;
 
 	public string name = string.Empty;
-	public int priority = 99;
+	public int priority = NativeAds.maxPriority;
 	public bool isEnabled = true;
 
 	public Action<bool> onComplete;

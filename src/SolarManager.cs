@@ -441,11 +441,11 @@ public class SolarManager : MonoBehaviour
 		me.objSol.objLodetail.rotation = me.objSol.objHidetail.rotation;
 		
 		//Asteroid Belt Rotation (full circle takes 1400 days - much faster than the planets period but we don't need the details here)
-		rot = (float)(simFrameSecs * 360 / 120960000 );
+		rot = (float)(simFrameSecs * 360 / (1400 * OneDay) );
 		me.objBelt.transform.Rotate( new Vector3( 0, rot, 0 ) );
 		
 		// Scales the ring spin with the current speed.
-		double speedScale = 2.9999999242136255E-05; // simMultiplier then results in 3 s/frame of one year per second
+		double speedScale = 3E-05f; // simMultiplier then results in 3 s/frame of one year per second
 		speedScale *= _simMultiplier;
 		me.objBelt.GetComponentInChildren<SGT_AsteroidRing>().SpinRateMax = (float)speedScale;
 
