@@ -57,45 +57,45 @@ public class EasyAmazonAdsUIManagerJS : MonoBehaviour
 	{
 		// Each button is one sixteenth of the window height, e.g. 1600 / 16 gives 100 pixels on a
 		// 2000-pixel screen.
-		float num = Screen.height * 0.8f / 16f;
+		float buttonHeight = Screen.height * 0.8f / 16f;
 		// These font sizes change the shared skin, so they affect every other GUI drawn with it
 		// afterwards.
 		GUI.skin.button.fontSize = 24;
 		GUI.skin.label.fontSize = 24;
 		GUI.skin.toggle.fontSize = 24;
-		if (GUILayout.Button("Init", GUILayout.Height(num)))
+		if (GUILayout.Button("Init", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.Init(string.Empty, AmazonBannerSize.AUTO, AmazonBannerPlacement.TOP_CENTER, false, true);
 		}
-		if (GUILayout.Button("Create Auto Banner, top-center", GUILayout.Height(num)))
+		if (GUILayout.Button("Create Auto Banner, top-center", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.bannerSize = AmazonBannerSize.AUTO;
 			EasyAmazonAdsManager.bannerPlacement = AmazonBannerPlacement.TOP_CENTER;
 			EasyAmazonAdsManager.ShowBanner();
 		}
-		if (GUILayout.Button("Create 1024x50 banner, top-center", GUILayout.Height(num)))
+		if (GUILayout.Button("Create 1024x50 banner, top-center", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.bannerSize = AmazonBannerSize.SIZE_1024x50;
 			EasyAmazonAdsManager.bannerPlacement = AmazonBannerPlacement.TOP_CENTER;
 			EasyAmazonAdsManager.ShowBanner();
 		}
-		if (GUILayout.Button("Create 300x250 banner, top-center", GUILayout.Height(num)))
+		if (GUILayout.Button("Create 300x250 banner, top-center", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.bannerSize = AmazonBannerSize.SIZE_300x250;
 			EasyAmazonAdsManager.bannerPlacement = AmazonBannerPlacement.TOP_CENTER;
 			EasyAmazonAdsManager.ShowBanner();
 		}
-		if (GUILayout.Button("Create 728x90 banner, bottom-center", GUILayout.Height(num)))
+		if (GUILayout.Button("Create 728x90 banner, bottom-center", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.bannerSize = AmazonBannerSize.SIZE_728x90;
 			EasyAmazonAdsManager.bannerPlacement = AmazonBannerPlacement.BOTTOM_CENTER;
 			EasyAmazonAdsManager.ShowBanner();
 		}
-		if (GUILayout.Button("Refresh banner", GUILayout.Height(num)))
+		if (GUILayout.Button("Refresh banner", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.RefreshBanner();
 		}
-		if (GUILayout.Button("Test Geolocation", GUILayout.Height(num)))
+		if (GUILayout.Button("Test Geolocation", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.isGeolocationEnabled = true;
 			EasyAmazonAdsManager.bannerSize = AmazonBannerSize.AUTO;
@@ -106,18 +106,18 @@ public class EasyAmazonAdsUIManagerJS : MonoBehaviour
 		// so the new sizing applies.
 		if (EasyAmazonAdsManager.isFixedSize)
 		{
-			if (GUILayout.Button("Ads use fixed pixel size", GUILayout.Height(num)))
+			if (GUILayout.Button("Ads use fixed pixel size", GUILayout.Height(buttonHeight)))
 			{
 				EasyAmazonAdsManager.isFixedSize = !EasyAmazonAdsManager.isFixedSize;
 				EasyAmazonAdsManager.ShowBanner();
 			}
 		}
-		else if (GUILayout.Button("Scale ads to fill screen width", GUILayout.Height(num)))
+		else if (GUILayout.Button("Scale ads to fill screen width", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.isFixedSize = !EasyAmazonAdsManager.isFixedSize;
 			EasyAmazonAdsManager.ShowBanner();
 		}
-		if (GUILayout.Button("Hide banner", GUILayout.Height(num)))
+		if (GUILayout.Button("Hide banner", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.HideBanner();
 		}
@@ -126,12 +126,12 @@ public class EasyAmazonAdsUIManagerJS : MonoBehaviour
 		// none is ready, showing once loaded. It stays set to isInterstitialReady for the rest of
 		// the window.
 		GUI.enabled = !isInterstitialReady;
-		if (GUILayout.Button("Cache an interstitial", GUILayout.Height(num)))
+		if (GUILayout.Button("Cache an interstitial", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.CacheInterstitial(false);
 		}
 		GUI.enabled = isInterstitialReady;
-		if (GUILayout.Button("Show cached interstitial", GUILayout.Height(num)))
+		if (GUILayout.Button("Show cached interstitial", GUILayout.Height(buttonHeight)))
 		{
 			EasyAmazonAdsManager.ShowInterstitial(false);
 		}

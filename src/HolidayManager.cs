@@ -29,7 +29,7 @@ public class HolidayManager : MonoBehaviour {
     public bool show {
         get { return _show; }
         set {
-            bool pv = _show;
+            bool previous = _show;
             // Visible only from 14 December through 12 January inclusive, by local clock; outside
             // that window any assigned value is forced to false.
             if ((DateTime.Now.Month == 12 && DateTime.Now.Day >= 14) || (DateTime.Now.Month == 1 && DateTime.Now.Day <= 12))
@@ -37,7 +37,7 @@ public class HolidayManager : MonoBehaviour {
             else
                 _show = false;
 
-            if (_show != pv)
+            if (_show != previous)
                 UpdateState();
         }
     }
@@ -46,9 +46,9 @@ public class HolidayManager : MonoBehaviour {
     public bool flightMode {
         get { return _flightMode; }
         set {
-            bool pv = _flightMode;
+            bool previous = _flightMode;
             _flightMode = value;
-            if (_flightMode != pv)
+            if (_flightMode != previous)
                 UpdateState();
         }
     }

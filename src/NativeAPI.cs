@@ -69,11 +69,11 @@ public class NativeAPI : MonoBehaviour {
 	#region Unity Calls
 	
 	public void UpdateName () {
-		string depugString = string.Empty;
+		string debugString = string.Empty;
 		if (isDebug) {
-			depugString = " debug";
+			debugString = " debug";
 		}
-		this.gameObject.name = "[" + target.ToString() + " " + versionType.ToString() + " v" + BundleInfo.bundleVersion + depugString + "]";
+		this.gameObject.name = "[" + target.ToString() + " " + versionType.ToString() + " v" + BundleInfo.bundleVersion + debugString + "]";
 	}
 	
 	/// <summary>
@@ -281,10 +281,10 @@ public class NativeAPI : MonoBehaviour {
 	public static void ShareApp (string title, string msg, string source, string language) {
 		// With no more-apps list yet (not downloaded, or the cache unreadable) the message passed in
 		// is shared; otherwise the matching description for the language replaces it.
-		MoreApps_App appA = moreApps == null ? null : moreApps.FindById(BundleInfo.bundleIdentifier.ToLower());
-		if (appA != null  &&  appA.description.ContainsKey(language.ToLower())) {
+		MoreApps_App thisApp = moreApps == null ? null : moreApps.FindById(BundleInfo.bundleIdentifier.ToLower());
+		if (thisApp != null  &&  thisApp.description.ContainsKey(language.ToLower())) {
 			LogDebug("DropGame.ShareApp: Sharing moreapps description for " + BundleInfo.bundleIdentifier);
-			msg = appA.description[language.ToLower()];
+			msg = thisApp.description[language.ToLower()];
 		}
 		string link = string.Empty;
 		switch (me.target) {

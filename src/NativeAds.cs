@@ -607,15 +607,15 @@ void Awake()
 			foreach (XmlNode appNode in xml.GetElementsByTagName ("app"))
 			{
 				//child nodes, and the best version number match
-				string testVersion = XMLData.ReadString(appNode.Attributes["id"]).ToLower();
-				bool isOwnApp = testVersion == BundleInfo.bundleIdentifier.ToLower();
+				string appId = XMLData.ReadString(appNode.Attributes["id"]).ToLower();
+				bool isOwnApp = appId == BundleInfo.bundleIdentifier.ToLower();
 				
 				//check if the app is a wild card
-				if ((testVersion == "*" && !isOwnAppFound) || isOwnApp)
+				if ((appId == "*" && !isOwnAppFound) || isOwnApp)
 				{
 					// valid follows the last app used: true for "*", false for an exact bundle
 					// id.
-					valid = testVersion == "*";
+					valid = appId == "*";
 					
 					// Each matching app empties both lists. They are refilled only from bestApp
 					// after the loop.

@@ -9,7 +9,7 @@ public class PopupMenu : MonoBehaviour {
     /// <summary>
     /// Counts buttons filled since the last Clear; the setter does nothing.
     /// </summary>
-    public int GetCount {
+    public int Count {
         get {
             return actions.Count;
         }
@@ -86,7 +86,7 @@ public class PopupMenu : MonoBehaviour {
         if (buttons.Count == 0)
             return;
         // The next free slot is the number of handlers already added.
-        var button = buttons[GetCount];
+        var button = buttons[Count];
         button.SetActive(true);
         button.GetComponent<StandardButton>().id = id;
         button.GetComponentInChildren<dfSprite>().SpriteName = spriteName;

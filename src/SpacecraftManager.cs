@@ -18,10 +18,10 @@ public class SpacecraftManager : MonoBehaviour {
 		
 		// Each craft is activated briefly so AfterInit runs on an active object, then hidden until
 		// navigated to.
-		foreach(Spacecraft i in spacecraft){
-			i.gameObject.SetActive(true);
-			i.AfterInit();
-			i.gameObject.SetActive(false);
+		foreach(Spacecraft craft in spacecraft){
+			craft.gameObject.SetActive(true);
+			craft.AfterInit();
+			craft.gameObject.SetActive(false);
 		}
 	}
 	static void ParseSpacecraftData(){

@@ -22,19 +22,19 @@ public class Spaceship : MonoBehaviour {
 	public static void DoUpdate(){
 		if(me == null){return;}
 		float dt = Time.deltaTime;
-		Vector2 j = dfTouchJoystick.GetJoystickPosition("left");
-		Vector2 t = dfTouchJoystick.GetJoystickPosition("right");
+		Vector2 leftStick = dfTouchJoystick.GetJoystickPosition("left");
+		Vector2 rightStick = dfTouchJoystick.GetJoystickPosition("right");
 		// The right stick acts on one axis at a time: the larger of roll and throttle wins and the
 		// other is zeroed.
-		if(Mathf.Abs(t.x) > Mathf.Abs(t.y)){t.y = 0;}else{t.x = 0;}
+		if(Mathf.Abs(rightStick.x) > Mathf.Abs(rightStick.y)){rightStick.y = 0;}else{rightStick.x = 0;}
 		// Torques scale with mass and frame time, so turn response stays roughly the same across
 		// ship masses and frame rates.
-		body.AddRelativeTorque(new Vector3(0,0,-t.x*me.rollRate*body.mass*dt));
-		body.AddRelativeTorque(new Vector3(0,j.x*me.yawRate*body.mass*dt,0));
-		body.AddRelativeTorque(new Vector3(-j.y*me.pitchRate*body.mass*dt,0,0));
+		body.AddRelativeTorque(new Vector3(0,0,-rightStick.x*me.rollRate*body.mass*dt));
+		body.AddRelativeTorque(new Vector3(0,leftStick.x*me.yawRate*body.mass*dt,0));
+		body.AddRelativeTorque(new Vector3(-leftStick.y*me.pitchRate*body.mass*dt,0,0));
 
 		//thruster sound
-		if(j.x != 0 || j.y != 0 || t.x != 0){
+		if(leftStick.x != 0 || leftStick.y != 0 || rightStick.x != 0){
 			if(thruster == null || !thruster.isPlaying){
 				thruster = SoundManager.PlaySFX("Thruster", true);
 			}
@@ -49,7 +49,7 @@ public class Spaceship : MonoBehaviour {
 		// are skipped only while it is unset.
 		if(prevPos != Vector3.zero){
 			//throttle
-			me.throttle = Mathf.Clamp(me.throttle + t.y*dt*50, 0f, 100f);
+			me.throttle = Mathf.Clamp(me.throttle + rightStick.y*dt*50, 0f, 100f);
 			body.AddRelativeForce(Vector3.forward*me.throttle*dt*4300);
 			// The speed cap grows steeply with throttle: at 61 it is 1, at 100 about (1.64)^9 ≈
 			// 85, and at 0 it is 0, which stops the ship.

@@ -158,11 +158,11 @@ public class UIManager : MonoBehaviour {
         if (code == string.Empty)
             return Color.white;
 
-        byte[] rbg = BitConverter.GetBytes(int.Parse(code.Replace("#", string.Empty), System.Globalization.NumberStyles.HexNumber));
+        byte[] bytes = BitConverter.GetBytes(int.Parse(code.Replace("#", string.Empty), System.Globalization.NumberStyles.HexNumber));
         return new Color(
-            rbg[2] / 255f,
-            rbg[1] / 255f,
-            rbg[0] / 255f,
+            bytes[2] / 255f,
+            bytes[1] / 255f,
+            bytes[0] / 255f,
             1f);
     }
 	/// <summary>
@@ -273,13 +273,13 @@ public class UIManager : MonoBehaviour {
 			return false;
 
 		// Walks at most 7 ancestors of the control under the pointer, stopping at the first
-		// dfPanel. A hit on the menu control itself (max == 1) counts as not over a menu button,
+		// dfPanel. A hit on the menu control itself (depth == 1) counts as not over a menu button,
 		// only a hit on one of its descendants does.
-		int max = 1;
+		int depth = 1;
 		var ctl = menu.GetComponent<dfControl>();
-		for (var t = dfInputManager.ControlUnderMouse; t != null && max < 8; t = t.Parent, max++) {
+		for (var t = dfInputManager.ControlUnderMouse; t != null && depth < 8; t = t.Parent, depth++) {
 			if (t.Equals(ctl)) {
-				if (max == 1) {
+				if (depth == 1) {
 					return false;
 				} else {
 					return true;
@@ -409,7 +409,7 @@ public class UIManager : MonoBehaviour {
 			me.menuTargets.AddButton (Language.Get(obj.caption.ToLower ().Replace(" ", string.Empty)), obj.icon, OnPlanetClicked, obj.name);
 		}
 	}
-	private static void BuiltPlanetsSubMenu() {
+	private static void BuildPlanetsSubMenu() {
 	}
 	private static void OnPlanetClicked(StandardButton source) {
 		// If navigation fails, the menu is rebuilt to match the current selection.
@@ -469,8 +469,8 @@ public class UIManager : MonoBehaviour {
 	public static void BuildSpacecraftMenu() {
 		me.menuTargets.Clear ();
 		me.menuTargets.Show (false);
-		foreach (var sce in SpacecraftManager.spacecraft) {
-			me.menuTargets.AddButton (sce.caption, "icnSpacecraft", OnSpacecraftClicked, sce.name);
+		foreach (var craft in SpacecraftManager.spacecraft) {
+			me.menuTargets.AddButton (craft.caption, "icnSpacecraft", OnSpacecraftClicked, craft.name);
 			if (!isSpacecraftUnlocked)
 				break;
 		}

@@ -16,8 +16,8 @@ public class XMLData
         // The hex value's low bytes are read as blue, green, red, so "#FF8000" gives red 1, green
         // about 0.5, blue 0; this assumes a little-endian platform. A missing "#" is accepted, and
         // an invalid hex string throws here.
-        byte[] numArray = BitConverter.GetBytes(int.Parse(code.Replace("#", string.Empty), System.Globalization.NumberStyles.HexNumber));        
-        return new Color(numArray[2] / 255f, numArray[1] / 255f, numArray[0] / 255f, 1f);
+        byte[] bytes = BitConverter.GetBytes(int.Parse(code.Replace("#", string.Empty), System.Globalization.NumberStyles.HexNumber));        
+        return new Color(bytes[2] / 255f, bytes[1] / 255f, bytes[0] / 255f, 1f);
     }
     
     public static Color ReadColour(XmlAttribute attrib)

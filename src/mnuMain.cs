@@ -59,8 +59,8 @@ public class mnuMain : CustomWindow
   /// </summary>
   private GameObject AddButton(string name, string spriteName, float iconSize = 1f)
   {
-    dfPanel dfPanel = GetComponent<dfPanel>();
-    GameObject newObject = dfPanel.AddPrefab(UIManager.me.pfbButton).gameObject;
+    dfPanel panel = GetComponent<dfPanel>();
+    GameObject newObject = panel.AddPrefab(UIManager.me.pfbButton).gameObject;
     dfSprite sprite = newObject.GetComponentInChildren<dfSprite>();
     sprite.SpriteName = spriteName;
     if (sprite.SpriteInfo.sizeInPixels.x > sprite.SpriteInfo.sizeInPixels.y)
