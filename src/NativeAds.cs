@@ -205,6 +205,7 @@ void Awake()
 		{
 			return NativeAds.me.millennialBannerIdIOS;	
 		}
+		else
 		{
 			return NativeAds.me.millennialBannerIdAndroid;
 		}
@@ -220,6 +221,7 @@ void Awake()
 		{
 			return NativeAds.me.millennialInterstitialIdIOS;	
 		}
+		else
 		{
 			return NativeAds.me.millennialInterstitialIdAndroid;
 		}
@@ -235,6 +237,7 @@ void Awake()
 		{
 			return NativeAds.me.chartboostAppIdIOS;	
 		}
+		else
 		{
 			return NativeAds.me.chartboostAppIdAndroid;
 		}
@@ -250,6 +253,7 @@ void Awake()
 		{
 			return NativeAds.me.chartboostAppSecretIOS;	
 		}
+		else
 		{
 			return NativeAds.me.chartboostAppSecretAndroid;
 		}
@@ -265,6 +269,7 @@ void Awake()
 		{
 			return NativeAds.me.admobBannerIdIOS;	
 		}
+		else
 		{
 			return NativeAds.me.admobBannerIdAndroid;
 		}
@@ -280,6 +285,7 @@ void Awake()
 		{
 			return NativeAds.me.admobInterstitialIdIOS;	
 		}
+		else
 		{
 			return NativeAds.me.admobInterstitialIdAndroid;
 		}
@@ -295,6 +301,7 @@ void Awake()
 		{
 			return NativeAds.me.amazonAppKeyIOS;	
 		}
+		else
 		{
 			return NativeAds.me.amazonAppKeyAndroid;
 		}
